@@ -128,7 +128,7 @@ namespace Zalmera
 
 		private void HandleLoadScene (Scene.Type type)
 		{
-			if (type == Scene.Type.Menu) {
+			if (type == Scene.Type.MainMenu) {
 				if (Singleton<ParseController>.instance != null) {
 					// Returning to the menu clears the controller and requests the objects again,
 					// and the resulting download event rebuilds the strip.

@@ -67,7 +67,7 @@ namespace Zalmera
 				// The animation plays on every set. The sound plays only when the count rises
 				// outside the menu.
 				MenuCanvas.Instance.StarsImage.transform.parent.GetComponent<Animator>().Play("StarGain");
-				if (ScreenManager.Instance.SelectedScene != Zalmera.Scene.Type.Menu) {
+				if (ScreenManager.Instance.SelectedScene != Zalmera.Scene.Type.MainMenu) {
 					if (lastVal < starsCollected) {
 						SoundManager.Instance.Play(SoundManager.SoundType.Effect, "star_added_to_menu");
 					}
@@ -235,7 +235,7 @@ namespace Zalmera
 
 		void HandleLoadScene (Scene.Type scene)
 		{
-			if (scene == Zalmera.Scene.Type.Menu) {
+			if (scene == Zalmera.Scene.Type.MainMenu) {
 				if (this.soundAC != null) {
 					if (!this.soundAC.IsPlaying) {
 						this.soundAC.Play ();

@@ -1,0 +1,2 @@
+// The start: filled in by the example host issue.
+System.Console.WriteLine ("example");

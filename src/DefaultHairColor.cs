@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zalmera
+{
+	public class DefaultHairColor : MonoBehaviour
+	{
+		public Color defaultHairColor;
+	}
+}

@@ -1,0 +1,101 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Zalmera
+{
+	public class MenuCanvas : MonoBehaviour
+	{
+		public static MenuCanvas Instance;
+
+		public Action StarsAmmountChanged;
+		public Image StarsImage;
+
+		void Awake ()
+		{
+			Instance = this;
+		}
+
+		public MenuLayout GetLayout (MenuLayout.LayoutType type)
+		{
+			foreach (MenuLayout layout in GetComponentsInChildren<MenuLayout> (true)) {
+				if (layout.layoutType == type) {
+					return layout;
+				}
+			}
+			return null;
+		}
+
+		public bool IsAnyLayoutVisible ()
+		{
+			foreach (MenuLayout layout in GetComponentsInChildren<MenuLayout> (true)) {
+				if (!layout.isHidden) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// A character still carrying its Visibiliti is hidden through it: CharController.VisChanged
+		// leaves the Visibiliti at the old place, saves the stance and calls back here. A filed
+		// item is inactive under its layout.
+		public void AddItemToLayout (GameObject item, MenuLayout.LayoutType type, bool animate, float offset)
+		{
+			Visibiliti visibility = VisibilityOf (item);
+			if (visibility != null && visibility.transform.parent == item.transform) {
+				visibility.Hide ();
+				return;
+			}
+			if (visibility != null) {
+				visibility.isVisible = false;
+			}
+			MenuLayout layout = GetLayout (type);
+			item.transform.SetParent (layout.transform);
+			item.transform.localPosition = new Vector3 (0, offset, 0);
+			item.SetActive (false);
+			layout.layoutItems.Add (item);
+		}
+
+		public bool AddIfOverUI (GameObject item, MenuLayout.LayoutType type, float offset)
+		{
+			foreach (MenuLayout layout in GetComponentsInChildren<MenuLayout> (true)) {
+				if (!layout.isHidden && layout.area.Contains (item.transform.position)) {
+					AddItemToLayout (item, type, true, offset);
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public void RemoveFromLayout (GameObject item, MenuLayout.LayoutType type)
+		{
+			GetLayout (type).layoutItems.Remove (item);
+			Visibiliti visibility = VisibilityOf (item);
+			if (visibility != null) {
+				visibility.isVisible = true;
+			}
+		}
+
+		public void PressedCharacters ()
+		{
+			Toggle (MenuLayout.LayoutType.CharactersLayout);
+		}
+
+		public void PressedGames ()
+		{
+			Toggle (MenuLayout.LayoutType.GamesLayout);
+		}
+
+		void Toggle (MenuLayout.LayoutType type)
+		{
+			MenuLayout layout = GetLayout (type);
+			layout.isHidden = !layout.isHidden;
+		}
+
+		Visibiliti VisibilityOf (GameObject item)
+		{
+			CharController character = item.GetComponent<CharController> ();
+			return character != null ? character.visibilityObject : null;
+		}
+	}
+}

@@ -1,0 +1,32 @@
+namespace Zalmera
+{
+	public enum TagName
+	{
+		Unknown,
+		CharHandR,
+		CharHandL,
+		CharHat,
+		CharHair,
+		CharMouth,
+		CharOutfit,
+		CharFeet,
+		CharBubbles,
+		SittingArea,
+		SleepingArea,
+		StandingArea,
+		Face,
+		EyeMakeup,
+		Sticker,
+		Mask,
+		Powder,
+		Braid,
+		Seed,
+		Flower,
+		Leaf,
+		Bouquet,
+		Bow,
+		Creditcard,
+		Poster,
+		PosterShelf
+	}
+}
