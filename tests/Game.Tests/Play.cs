@@ -1,9 +1,10 @@
-[assembly: Xunit.CollectionBehavior (DisableTestParallelization = true)]
 using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Zalmera;
+
+[assembly: Xunit.CollectionBehavior (DisableTestParallelization = true)]
 
 // Builds small scenes in code with the game's own classes and drives them through the pointer.
 static class Play
