@@ -349,7 +349,7 @@ namespace UnityEngine
 
 		static bool Serialized (FieldInfo f, bool engineType)
 		{
-			if (f.IsStatic || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof (Delegate).IsAssignableFrom (f.FieldType)) return false;
+			if (f.IsStatic || f.IsInitOnly || f.IsDefined (typeof (NonSerializedAttribute), false) || typeof (Delegate).IsAssignableFrom (f.FieldType)) return false;
 			if (engineType) return true;
 			return f.IsPublic || f.IsDefined (typeof (SerializeField), false);
 		}
