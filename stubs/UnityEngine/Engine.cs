@@ -16,7 +16,7 @@ namespace UnityEngine
 		{
 			World.Reset ();
 			levels.Clear ();
-			Time.time = 0f; Time.deltaTime = 0f; Time.realtimeSinceStartup = 0f;
+			Time.time = 0f; Time.deltaTime = 0f; Time.frameCount = 0; Time.realtimeSinceStartup = 0f;
 			Input.Reset ();
 			PlayerPrefs.Reload ();
 			Application.loadedLevelName = "";
@@ -80,6 +80,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeScale = 1f;
+		public static int frameCount { get; internal set; }
 	}
 
 	public static class Input

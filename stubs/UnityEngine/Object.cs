@@ -237,6 +237,7 @@ namespace UnityEngine
 		internal readonly IEnumerator routine;
 		internal object waiting;
 		internal float resumeAt;
+		internal int frame;
 		internal bool done;
 		internal Coroutine (IEnumerator r) { routine = r; }
 	}

@@ -123,6 +123,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = dt;
 			Time.time += dt;
+			Time.frameCount++;
 			Time.realtimeSinceStartup += dt;
 			RunStarts ();
 			fixedAccumulator += dt;
@@ -178,12 +179,14 @@ namespace UnityEngine
 					bool eof = c.waiting is WaitForEndOfFrame;
 					if (eof != endOfFrame) continue;
 					if (c.waiting is WaitForSeconds && c.resumeAt > Time.time + 1e-4f) continue;
+					if (!eof && c.frame == Time.frameCount) continue;
 					Advance (b, c);
 				}
 		}
 
 		internal static void Advance (MonoBehaviour b, Coroutine c)
 		{
+			c.frame = Time.frameCount;
 			if (!c.routine.MoveNext ()) { c.done = true; b.coroutines.Remove (c); return; }
 			c.waiting = c.routine.Current;
 			if (c.waiting is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
