@@ -106,12 +106,10 @@ namespace Zalmera
 			if (dragging)
 			{
 				dragging = false;
+				// Let go it falls; a container that takes it makes it kinematic again.
+				RigidbodyObj.isKinematic = false;
 				Container container = ContainerUnderPointer();
 				if (container != null) container.Receive(this);
-				if (this != null && (container == null || transform.parent != container.transform))
-				{
-					RigidbodyObj.isKinematic = false;
-				}
 			}
 			if (OnMouseUp != null) OnMouseUp();
 		}

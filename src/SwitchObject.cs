@@ -25,7 +25,7 @@ namespace Zalmera
 		private void HandleReceivedObject(PickController pc)
 		{
 			// If container is not empty, destroy the unpicked Objekt
-			if ( !cont.IsEmpty ) {
+			if ( cont.transform.childCount > 1 ) {
 				GetComponentInChildren<PickController>().SelfDestroy();
 			}
 		}

@@ -122,6 +122,7 @@ namespace UnityEngine
 				foreach (Type r in new[] { req.m_Type0, req.m_Type1 })
 					if (r != null && GetComponent (r) == null) AddComponent (r);
 			Component c = (Component)Activator.CreateInstance (type, true);
+			if (c is MonoBehaviour && type.Assembly != typeof (Object).Assembly) Cloner.Fill (c, type.Assembly, 0);
 			c.Attach (this);
 			components.Add (c);
 			World.ComponentAdded (c);
@@ -353,6 +354,24 @@ namespace UnityEngine
 			if (f.IsStatic || f.IsInitOnly || f.IsDefined (typeof (NonSerializedAttribute), false) || typeof (Delegate).IsAssignableFrom (f.FieldType)) return false;
 			if (engineType) return true;
 			return f.IsPublic || f.IsDefined (typeof (SerializeField), false);
+		}
+
+		// Scene objects come from the engine's serializer, which leaves no serialized list, array
+		// or [Serializable] class field of the game's own null.
+		internal static void Fill (object obj, Assembly game, int depth)
+		{
+			for (Type t = obj.GetType (); depth < 7 && t.Assembly == game; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields (Flags))
+				{
+					Type ft = f.FieldType;
+					if (!Serialized (f, false) || f.GetValue (obj) != null) continue;
+					object v = ft.IsArray ? Array.CreateInstance (ft.GetElementType (), 0)
+						: ft.IsGenericType && ft.GetGenericTypeDefinition () == typeof (List<>) ? Activator.CreateInstance (ft)
+						: ft.Assembly == game && ft.IsClass && ft.IsDefined (typeof (SerializableAttribute), false) ? Activator.CreateInstance (ft, true) : null;
+					if (v == null) continue;
+					f.SetValue (obj, v);
+					if (!(v is IList)) Fill (v, game, depth + 1);
+				}
 		}
 
 		static void CopyFields (Component from, Component to, Dictionary<Object, Object> map)

@@ -65,7 +65,6 @@ static class Play
 		GameObject go = Obj (name, pos, parent);
 		Container c = go.AddComponent<Container> ();
 		c.tagName = tag;
-		c.doNotAcceptThese = new System.Collections.Generic.List<PickController> ();
 		go.GetComponent<BoxCollider2D> ().size = new Vector2 (size, size);
 		return c;
 	}
