@@ -199,7 +199,7 @@ namespace Zalmera {
 			leftButton.GetComponent<BoxCollider2D>().enabled = true;
 			rightButton.GetComponent<BoxCollider2D>().enabled = true;
 			if(null != wheelButton) {
-				wheelButton.GetComponent<BoxCollider2D>().enabled = false;
+				wheelButton.GetComponent<BoxCollider2D>().enabled = true;
 			}
 			preventClick = false;
 			SetWalls(false);

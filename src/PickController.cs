@@ -170,7 +170,7 @@ namespace Zalmera
 		}
 
 		/// <summary>
-		/// Extents of the sprites around the pivot: x right, y left, z down, w up.
+		/// Extents of the sprites around the pivot: x right and y left edge as x offsets (y is negative), z down, w up.
 		/// </summary>
 		public Vector4 CalculateSpritesBound ()
 		{
@@ -180,7 +180,7 @@ namespace Zalmera
 			{
 				if (r.sprite == null) continue;
 				Bounds rb = r.bounds;
-				b = new Vector4(Mathf.Max(b.x, rb.max.x - p.x), Mathf.Max(b.y, p.x - rb.min.x), Mathf.Max(b.z, p.y - rb.min.y), Mathf.Max(b.w, rb.max.y - p.y));
+				b = new Vector4(Mathf.Max(b.x, rb.max.x - p.x), Mathf.Min(b.y, rb.min.x - p.x), Mathf.Max(b.z, p.y - rb.min.y), Mathf.Max(b.w, rb.max.y - p.y));
 			}
 			return b;
 		}
