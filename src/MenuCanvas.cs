@@ -56,10 +56,14 @@ namespace Zalmera
 			layout.layoutItems.Add (item);
 		}
 
+		// The canvas is in screen space: a layout covers its RectTransform's box in pixels.
 		public bool AddIfOverUI (GameObject item, MenuLayout.LayoutType type, float offset)
 		{
-			foreach (MenuLayout layout in GetComponentsInChildren<MenuLayout> (true)) {
-				if (!layout.isHidden && layout.area.Contains (item.transform.position)) {
+			Vector2 point = Camera.main.WorldToScreenPoint (item.transform.position);
+			foreach (MenuLayout layout in GetComponentsInChildren<MenuLayout> ()) {
+				RectTransform rect = layout.GetComponent<RectTransform> ();
+				Vector2 local = point - (Vector2)rect.position;
+				if (!layout.isHidden && Mathf.Abs (local.x) <= rect.sizeDelta.x / 2 && Mathf.Abs (local.y) <= rect.sizeDelta.y / 2) {
 					AddItemToLayout (item, type, true, offset);
 					return true;
 				}

@@ -13,8 +13,6 @@ namespace Zalmera
 
 		public LayoutType layoutType;
 		public bool isHidden = true;
-		// World-space area the open layout covers on screen.
-		public Rect area;
 		public List<GameObject> layoutItems = new List<GameObject> ();
 	}
 }

@@ -78,6 +78,69 @@ static class Play
 		return go;
 	}
 
+	// The menu canvas (screen space, pixels): the characters strip along the bottom of the screen
+	// (world y below -3.75) and the games strip above it, both hidden; a star counter.
+	public static MenuCanvas Menu ()
+	{
+		GameObject ui = Obj ("UI", Vector2.zero);
+		MenuCanvas menu = ui.AddComponent<MenuCanvas> ();
+		foreach (MenuLayout.LayoutType t in new[] { MenuLayout.LayoutType.CharactersLayout, MenuLayout.LayoutType.GamesLayout })
+		{
+			GameObject strip = Obj (t.ToString (), new Vector2 (512, 48 + 96 * (int)t), ui.transform);
+			strip.AddComponent<RectTransform> ().sizeDelta = new Vector2 (1024, 96);
+			strip.AddComponent<MenuLayout> ().layoutType = t;
+		}
+		GameObject stars = Obj ("Stars", new Vector2 (60, 700), ui.transform);
+		stars.AddComponent<Animator> ();
+		menu.StarsImage = Obj ("StarsImage", new Vector2 (60, 700), stars.transform).AddComponent<UnityEngine.UI.Image> ();
+		return menu;
+	}
+
+	static readonly (string slot, float x, float y, TagName tag)[] Slots = {
+		("LeftHand", -0.6f, 0f, TagName.CharHandL), ("RightHand", 0.6f, 0f, TagName.CharHandR), ("Glasess", 0f, 1.1f, TagName.Unknown),
+		("Hat", 0f, 1.5f, TagName.CharHat), ("Hair", 0f, 1.3f, TagName.CharHair), ("BraidFront", -0.4f, 1.2f, TagName.Braid),
+		("BraindBehind", 0.4f, 1.2f, TagName.Braid), ("Mouth", 0f, 0.9f, TagName.CharMouth), ("Neck", 0f, 0.6f, TagName.Unknown),
+		("Outfit", 0f, 0f, TagName.CharOutfit), ("Band", 0f, 1.8f, TagName.Unknown), ("Feet", 0f, -1.4f, TagName.CharFeet),
+		("Instrument", 0f, -0.5f, TagName.Unknown), ("Shoulder", 0.4f, 0.5f, TagName.Unknown) };
+
+	// A 1x3 character (pivot at its centre) with every CharContainer slot as a 0.3 container at
+	// the Slots offsets, sprites for its stances and the outfit's, and a lock item; needs Menu ().
+	// filed: with a visibility prefab, so it starts filed in the characters layout.
+	public static CharController Character (string name, Vector2 pos, CharController.CharacterType type = CharController.CharacterType.BOY, bool filed = false)
+	{
+		GameObject go = Obj (name, pos);
+		Sprite (go, 1f, 3f, "S_PICK", 10);
+		PickController pc = go.AddComponent<PickController> ();
+		pc.targetContainers.AddRange (new[] { TagName.SittingArea, TagName.SleepingArea, TagName.CharHandL, TagName.CharHandR });
+		go.GetComponent<BoxCollider2D> ().size = new Vector2 (1f, 3f);
+		go.AddComponent<PolygonCollider2D> ().points = new[] { new Vector2 (-0.5f, -1.5f), new Vector2 (0.5f, -1.5f), new Vector2 (0.5f, 1.5f), new Vector2 (-0.5f, 1.5f) };
+		go.AddComponent<MenuLockItem> ();
+		CharController ch = go.AddComponent<CharController> ();
+		ch.CharType = type;
+		ch.Standing = go.GetComponent<SpriteRenderer> ().sprite;
+		ch.Sitting = EngineHost.MakeSprite (name + " sitting", 1f, 2f);
+		ch.Sleeping = EngineHost.MakeSprite (name + " sleeping", 1f, 3f);
+		ch.menuPosition = Obj (name + " menu place", pos).transform;
+		foreach (var s in Slots)
+		{
+			Container c = Cont (name + " " + s.slot, pos + new Vector2 (s.x, s.y), s.tag, go.transform, 0.3f);
+			typeof (CharController).GetField (s.slot).SetValue (ch, new CharController.CharContainer { container = c });
+		}
+		Sprite (ch.Hair.container.gameObject, 0.6f, 0.4f, "S_PICK", 12);
+		Sprite (ch.Outfit.container.gameObject, 1f, 1f, "S_PICK", 11);
+		Clothing clothing = ch.Outfit.container.gameObject.AddComponent<Clothing> ();
+		clothing.Standing = ch.Outfit.container.GetComponent<SpriteRenderer> ().sprite;
+		clothing.Sitting = EngineHost.MakeSprite (name + " outfit sitting", 1f, 1f);
+		clothing.Sleeping = EngineHost.MakeSprite (name + " outfit sleeping", 1f, 1f);
+		if (filed)
+		{
+			GameObject vis = new GameObject (name + " visibility");
+			vis.AddComponent<Visibiliti> ();
+			ch.visibilityPrefab = EngineHost.MakePrefab (vis);
+		}
+		return ch;
+	}
+
 	public static void Tap (Vector2 p)
 	{
 		EngineHost.SetPointer (p, true); EngineHost.Step ();

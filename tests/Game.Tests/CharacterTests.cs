@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class CharacterTests
+{
+	// A level with the menu canvas and a floor at y -3, where a character stands at y -1.5.
+	static void Scene (Action build)
+	{
+		Play.Level (() => { Play.Menu (); Play.Floor (-3f); build (); });
+	}
+
+	[Fact]
+	public void C01_DraggedCharacterGrowsAndReportsDragState ()
+	{
+		CharController kid = null;
+		Scene (() => kid = Play.Character ("Kid", new Vector2 (-2, -1.5f)));
+		bool? dragging = null;
+		EventsManager.Instance.OnCharacterDragState += d => dragging = d;
+		EngineHost.SetPointer (new Vector2 (-2, -1.5f), true); EngineHost.Step ();
+		Assert.True (dragging);
+		Assert.Equal (1.015f, kid.transform.localScale.x, 3);
+		Assert.True (Play.Playing ("grab character"));
+		EngineHost.SetPointer (new Vector2 (1, -1), true); EngineHost.Step ();
+		EngineHost.SetPointer (new Vector2 (1, -1), false); EngineHost.Step ();
+		Assert.False (dragging);
+		Assert.Equal (Vector3.one, kid.transform.localScale);
+		Assert.True (Play.Playing ("General Drop Sound"));
+		Play.Run (1f);
+		Assert.InRange (kid.transform.position.y, -1.55f, -1.45f);
+	}
+
+	[Fact]
+	public void C02_StanceFollowsTheAreaUnderTheCharacter ()
+	{
+		CharController kid = null; Container chair = null;
+		Scene (() =>
+		{
+			kid = Play.Character ("Kid", new Vector2 (-4, -1.5f));
+			kid.LeftHand.sitOffset = new Vector3 (-0.5f, -0.4f); kid.Feet.sitOffset = new Vector3 (0.6f, -1f);
+			chair = Play.Cont ("Chair", new Vector2 (0, -2), TagName.SittingArea);
+			Play.Cont ("Bed", new Vector2 (4, -2), TagName.SleepingArea);
+		});
+		Clothing clothes = kid.Outfit.container.GetComponent<Clothing> ();
+		SpriteRenderer outfit = kid.Outfit.container.GetComponent<SpriteRenderer> ();
+		Play.Drag (new Vector2 (-4, -1.5f), new Vector2 (0, -2));
+		Assert.Equal (CharController.StanceTypes.SITTING, kid.CurrentStance);
+		Assert.Same (chair.transform, kid.transform.parent);
+		Assert.Same (kid.Sitting, kid.GetComponent<SpriteRenderer> ().sprite);
+		Assert.Same (clothes.Sitting, outfit.sprite);
+		Assert.Equal (-0.4f, kid.LeftHand.container.transform.localPosition.y, 3);
+		Assert.Equal (0.6f, kid.Feet.container.transform.localPosition.x, 3);
+		Play.Drag (new Vector2 (0, -2), new Vector2 (4, -2));
+		Assert.Equal (CharController.StanceTypes.SLEEPING, kid.CurrentStance);
+		Assert.Equal (90f, kid.transform.eulerAngles.z, 3);
+		Assert.False (kid.LeftHand.container.gameObject.activeSelf || kid.RightHand.container.gameObject.activeSelf);
+		Assert.Same (clothes.Sleeping, outfit.sprite);
+		Play.Drag (new Vector2 (4, -2), new Vector2 (-3, 0));
+		Assert.Equal (CharController.StanceTypes.STANDING, kid.CurrentStance);
+		Assert.Equal (0f, kid.transform.eulerAngles.z, 3);
+		Assert.True (kid.LeftHand.container.gameObject.activeSelf);
+		Assert.Equal (-0.6f, kid.LeftHand.container.transform.localPosition.x, 3);
+		Assert.Same (clothes.Standing, outfit.sprite);
+	}
+
+	[Fact]
+	public void C03_BabyIsHeldByMomAndDiscardedByOthers ()
+	{
+		CharController mom = null, dad = null, baby = null;
+		Scene (() =>
+		{
+			mom = Play.Character ("Mom", new Vector2 (-3, -1.5f), CharController.CharacterType.MOM);
+			dad = Play.Character ("Dad", new Vector2 (3, -1.5f), CharController.CharacterType.DAD);
+			baby = Play.Character ("Baby", new Vector2 (0, -1.5f), CharController.CharacterType.BABYBOY);
+		});
+		Play.Drag (new Vector2 (0, -1.5f), mom.LeftHand.container.transform.position);
+		Assert.Same (mom.LeftHand.container.transform, baby.transform.parent);
+		Assert.Equal (330f, baby.transform.eulerAngles.z, 2);
+		Play.Drag (baby.transform.position, dad.RightHand.container.transform.position);
+		Assert.Null (baby.transform.parent);
+		Assert.Equal (0f, baby.transform.eulerAngles.z, 2);
+		Play.Run (1f);
+		Assert.InRange (baby.transform.position.y, -1.55f, -1.45f);
+	}
+
+	[Fact]
+	public void C04_SlotsReceiveAndStraightenItems ()
+	{
+		CharController kid = null;
+		Scene (() => { kid = Play.Character ("Kid", new Vector2 (0, -1.5f)); kid.Feet.container.descardLastItem = true; });
+		foreach (string slot in new[] { "Hat", "Glasess", "Neck", "Outfit", "Band", "Instrument", "Shoulder" })
+		{
+			Container c = ((CharController.CharContainer)typeof (CharController).GetField (slot).GetValue (kid)).container;
+			PickController item = Play.Item (slot + " item", new Vector2 (-4, 2), c.tagName);
+			item.transform.rotation = Quaternion.Euler (0, 0, 20);
+			Play.Drag (new Vector2 (-4, 2), c.transform.position);
+			Assert.Same (c.transform, item.transform.parent);
+			Assert.Equal (0f, item.transform.localEulerAngles.z, 3);
+			if (slot == "Hat") Assert.True (Play.Playing ("Put on Hat"));
+		}
+		PickController[] shoes = new PickController[2];
+		for (int i = 0; i < 2; i++)
+		{
+			shoes[i] = Play.Item ("Shoes " + i, new Vector2 (4, 2), TagName.CharFeet);
+			shoes[i].gameObject.AddComponent<ShoeController> ().folded = EngineHost.MakeSprite ("folded", 1, 0.5f);
+			Play.Drag (new Vector2 (4, 2), kid.Feet.container.transform.position);
+		}
+		Assert.Same (kid.Feet.container.transform, shoes[1].transform.parent);
+		Assert.Null (shoes[0].transform.parent);
+		Assert.Equal ("folded", shoes[0].MainSprite.sprite.name);
+		Assert.Equal ("Shoes 1", shoes[1].MainSprite.sprite.name);
+	}
+
+	[Fact]
+	public void C05_FiledCharacterComesBackFromTheMenuStrip ()
+	{
+		CharController kid = null; Container bed = null;
+		Scene (() =>
+		{
+			bed = Play.Cont ("Bed", new Vector2 (3, -2.5f), TagName.SleepingArea);
+			kid = Play.Character ("Kid", new Vector2 (3, -2.5f), filed: true);
+			kid.transform.SetParent (bed.transform);
+		});
+		MenuLayout strip = MenuCanvas.Instance.GetLayout (MenuLayout.LayoutType.CharactersLayout);
+		Assert.False (kid.gameObject.activeSelf);
+		Assert.Contains (kid.gameObject, strip.layoutItems);
+		Assert.Same (bed.transform, kid.visibilityObject.transform.parent);
+		Assert.False (kid.visibilityObject.isVisible);
+		MenuCanvas.Instance.PressedCharacters ();
+		Assert.True (MenuCanvas.Instance.IsAnyLayoutVisible ());
+		kid.visibilityObject.Show ();
+		Assert.True (kid.gameObject.activeInHierarchy && kid.visibilityObject.isVisible);
+		Assert.Same (bed.transform, kid.transform.parent);
+		Assert.Equal (CharController.StanceTypes.SLEEPING, kid.CurrentStance);
+		Assert.Empty (strip.layoutItems);
+		bool? shown = null;
+		kid.visibilityObject.OnVisibility += v => shown = v;
+		Play.Drag (new Vector2 (3, -2.5f), new Vector2 (-2, -4.5f));
+		Assert.False (shown);
+		Assert.False (kid.gameObject.activeSelf);
+		Assert.Contains (kid.gameObject, strip.layoutItems);
+		kid.GetComponent<MenuLockItem> ().locked = true;
+		kid.visibilityObject.Show ();
+		Assert.False (kid.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void C06_ItemIsCentredBetweenHandsAndFollowsTheFeet ()
+	{
+		CharController kid = null, teen = null; PickController guitar = null, drum = null;
+		Scene (() =>
+		{
+			kid = Play.Character ("Kid", new Vector2 (1, -1.5f));
+			teen = Play.Character ("Teen", new Vector2 (-3, -1.5f), CharController.CharacterType.TEENGIRL);
+			Play.Cont ("Chair", new Vector2 (4, -2), TagName.SittingArea);
+			guitar = Play.Item ("Guitar", new Vector2 (-4, 3), TagName.CharHandR);
+			guitar.gameObject.AddComponent<BetweenHands> ().yIncreaseKid = 0.5f;
+			drum = Play.Item ("Drum", new Vector2 (0, 3), TagName.CharHandR);
+			drum.gameObject.AddComponent<PolygonCollider2D> ();
+			BetweenHands legs = drum.gameObject.AddComponent<BetweenHands> ();
+			legs.placeToLeg = true; legs.yIncreaseTeen = 0.2f;
+		});
+		Play.Drag (new Vector2 (-4, 3), new Vector2 (1.6f, -1.5f));
+		Assert.Same (kid.RightHand.container.transform, guitar.transform.parent);
+		Assert.Equal (1f, guitar.transform.position.x, 3);
+		Assert.Equal (-1f, guitar.transform.position.y, 3);
+		Play.Drag (new Vector2 (0, 3), new Vector2 (-2.4f, -1.5f));
+		Assert.Equal (-3f, drum.transform.position.x, 3);
+		Assert.Equal (-2.3f, drum.transform.position.y, 3);
+		Play.Drag (new Vector2 (-3, -0.5f), new Vector2 (4, -2));
+		Assert.Equal (CharController.StanceTypes.SITTING, teen.CurrentStance);
+		Assert.Equal (teen.transform.position.x, drum.transform.position.x, 3);
+		Assert.InRange (drum.transform.position.y - teen.transform.position.y, -1.03f, -0.97f);
+	}
+
+	[Fact]
+	public void C07_PlaceToLegFollowsStanceAndShoes ()
+	{
+		CharController kid = null; PickController pants = null;
+		Scene (() =>
+		{
+			kid = Play.Character ("Kid", new Vector2 (-3, -1.5f));
+			kid.Feet.sitOffset = new Vector3 (0.5f, -0.5f);
+			Play.Cont ("Chair", new Vector2 (2, -2), TagName.SittingArea);
+			pants = Play.Item ("Pants", new Vector2 (2, 3), TagName.CharOutfit);
+			pants.gameObject.AddComponent<PolygonCollider2D> ().offset = new Vector2 (0, -0.3f);
+			pants.gameObject.AddComponent<PlaceToLeg> ();
+			Play.Item ("Shoe", new Vector2 (4, 3), TagName.CharFeet);
+		});
+		Play.Drag (new Vector2 (2, 3), new Vector2 (-3, -1.5f));
+		Assert.Same (kid.Outfit.container.transform, pants.transform.parent);
+		Assert.Equal (-1.2f, pants.transform.position.y, 3);
+		Play.Drag (new Vector2 (-3, -0.4f), new Vector2 (2, -2));
+		Assert.Equal (CharController.StanceTypes.SITTING, kid.CurrentStance);
+		// 1.8 above while held, shrunk back with the character's 1.015 press scale on release
+		Assert.InRange (pants.transform.position.y - kid.transform.position.y, 1.77f, 1.8f);
+		Play.Drag (new Vector2 (4, 3), kid.Feet.container.transform.position);
+		Assert.Equal (0.3f, pants.transform.position.y - kid.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void C08_BleachedBraidTakesTheHairColour ()
+	{
+		CharController kid = null; PickController bleached = null, plain = null;
+		Scene (() =>
+		{
+			kid = Play.Character ("Kid", new Vector2 (0, -1.5f));
+			kid.Hair.container.GetComponent<SpriteRenderer> ().color = Color.red;
+			bleached = Play.Item ("Bleached braid", new Vector2 (-4, 3), TagName.Braid);
+			plain = Play.Item ("Braid", new Vector2 (4, 3), TagName.Braid);
+			foreach (PickController b in new[] { bleached, plain }) b.gameObject.AddComponent<GetNewDefaultHairColor> ().targetContainer = TagName.Braid;
+			bleached.GetComponent<GetNewDefaultHairColor> ().wasDecolored = true;
+		});
+		Play.Drag (new Vector2 (-4, 3), kid.BraidFront.container.transform.position);
+		Play.Drag (new Vector2 (4, 3), kid.BraindBehind.container.transform.position);
+		Assert.Same (kid.BraindBehind.container.transform, plain.transform.parent);
+		Assert.Equal (Color.red, bleached.MainSprite.color);
+		Assert.Equal (Color.white, plain.MainSprite.color);
+	}
+
+	[Fact]
+	public void C09_HairColliderIsOffWhileTheHatIsOn ()
+	{
+		CharController kid = null;
+		Scene (() =>
+		{
+			kid = Play.Character ("Kid", new Vector2 (0, -1.5f));
+			kid.Hat.container.gameObject.AddComponent<HairHatRelation> ();
+			Play.Item ("Hat", new Vector2 (-4, 3), TagName.CharHat);
+		});
+		BoxCollider2D hair = kid.Hair.container.GetComponent<BoxCollider2D> ();
+		Play.Drag (new Vector2 (-4, 3), new Vector2 (0, 0));
+		Play.Run (0.05f);
+		Assert.False (hair.enabled);
+		Play.Drag (new Vector2 (0, 0), new Vector2 (-4, 3));
+		Play.Run (0.05f);
+		Assert.True (hair.enabled);
+	}
+}
