@@ -31,7 +31,9 @@ public class DragDropTests
 			head.goToAnchorX = true; head.goToAnchorY = true;
 			head.ClipOnAdd = EngineHost.MakeClip ("add", 1f);
 			shelf = Play.Cont ("Shelf", new Vector2 (6, 1), TagName.Poster);
-			shelf.goToAnchorX = shelf.goToAnchorY = shelf.moveAnimation = true;
+			shelf.goToAnchorX = shelf.goToAnchorY = shelf.moveAnimation = shelf.CalcFromBase = true;
+			cap.gameObject.AddComponent<PolygonCollider2D> ();
+			hat.transform.position = new Vector3 (-3, 0, 2);
 		});
 		PickController received = null; Container accepted = null;
 		head.OnReceivedObject += p => received = p;
@@ -46,7 +48,7 @@ public class DragDropTests
 		Assert.True (shelf.isAnimating && cap.transform.localPosition.x > 0.1f);
 		Play.Run (0.3f);
 		Assert.False (shelf.isAnimating);
-		Assert.Equal (Vector3.zero, cap.transform.localPosition);
+		Assert.True (cap.transform.localPosition == new Vector3 (0, 0.5f, 0));
 	}
 
 	[Fact]
