@@ -1,33 +1,32 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
 
 namespace Zalmera
 {
 	/// <summary>
-	/// Blocks the listed buttons while a chosen gift flies to its place.
+	/// Blocks taps on the listed buttons while a chosen gift flies to its place.
 	/// </summary>
 	public class DisableOnGiftReceive : MonoBehaviour
 	{
-		public List<Button> buttons;
+		public List<PickController> buttons;
 
 		public void DisableButtons ()
 		{
-			SetInteractable(false);
+			SetTappable(false);
 			// GiftPlace.BringAnim moves the gift for about one second.
 			Invoke("EnableButtons", 1f);
 		}
 
 		void EnableButtons ()
 		{
-			SetInteractable(true);
+			SetTappable(true);
 		}
 
-		void SetInteractable (bool value)
+		void SetTappable (bool value)
 		{
-			foreach (Button button in buttons)
+			foreach (PickController button in buttons)
 			{
-				button.interactable = value;
+				button.BoxColliderObj.enabled = value;
 			}
 		}
 	}

@@ -12,9 +12,11 @@ namespace Zalmera
 		public Text heartsText;
 		public string animationName = "Animate";
 
+		// Hidden until the first Show; Instance is set before.
 		void Awake ()
 		{
 			Instance = this;
+			gameObject.SetActive(false);
 		}
 
 		public void Show ()

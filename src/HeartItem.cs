@@ -20,6 +20,7 @@ namespace Zalmera
 		void HandleMouseDown ()
 		{
 			GameManager.Instance.HeartsCollected += 1;
+			SaveManager.Instance.SaveGame();
 			HideHeart();
 		}
 

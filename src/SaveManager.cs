@@ -26,6 +26,12 @@ namespace Zalmera
 			StartCoroutine(BeginGifts());
 		}
 
+		// Leaving the level (GameManager.Reset reloads it) stores what the game holds then.
+		void OnDestroy ()
+		{
+			SaveGame();
+		}
+
 		void LoadGame ()
 		{
 			if (!PlayerPrefs.HasKey(KEY_HEARTS))

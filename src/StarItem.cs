@@ -24,6 +24,7 @@ namespace Zalmera
 				yield return null;
 			}
 			GameManager.Instance.StarsColected += 1;
+			SaveManager.Instance.SaveGame();
 			Destroy(gameObject);
 		}
 	}
