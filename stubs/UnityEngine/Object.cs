@@ -156,10 +156,19 @@ namespace UnityEngine
 		}
 		static void Collect<T> (GameObject go, bool includeInactive, List<T> list)
 		{
-			if (!includeInactive && !go.activeInHierarchy && !go.isAsset) return;
-			if (!includeInactive && go.isAsset && !go.activeSelfValue) return;
+			if (!includeInactive && !go.activeInHierarchy && !ActiveInAsset (go)) return;
 			list.AddRange (go.GetComponents<T> ());
 			foreach (Transform child in go.transform.children) Collect (child.gameObject, includeInactive, list);
+		}
+		// Active within a prefab asset: active itself and up to the asset's root.
+		static bool ActiveInAsset (GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				if (!t.gameObject.activeSelfValue) return false;
+				if (t.gameObject.isAsset) return true;
+			}
+			return false;
 		}
 		public T GetComponentInParent<T> ()
 		{
