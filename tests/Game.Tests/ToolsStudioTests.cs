@@ -1,0 +1,290 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Zalmera;
+
+public class ToolsStudioTests
+{
+	// A girl with hat, band, hair (1 x 1 at pos + (0, 1)), outfit and front-braid containers.
+	static CharController Girl (Vector2 pos, Transform parent = null)
+	{
+		GameObject go = Play.Obj ("Girl", pos, parent);
+		Play.Sprite (go, 1f, 1f, "S_PICK", 0);
+		go.AddComponent<PickController> ();
+		CharController ch = go.AddComponent<CharController> ();
+		ch.CharType = CharController.CharacterType.GIRL;
+		ch.Hat.container = Play.Cont ("Hat", pos + new Vector2 (0, 3), TagName.CharHat, go.transform, 0.2f);
+		ch.Band.container = Play.Cont ("Band", pos + new Vector2 (1, 3), TagName.Unknown, go.transform, 0.2f);
+		ch.Outfit.container = Play.Cont ("Outfit", pos + new Vector2 (0, -2), TagName.CharOutfit, go.transform, 0.2f);
+		ch.BraidFront.container = Play.Cont ("BraidFront", pos + new Vector2 (1, -1), TagName.Braid, go.transform, 0.2f);
+		ch.Hair.container = Play.Cont ("Hair", pos + new Vector2 (0, 1), TagName.CharHair, go.transform);
+		Play.Sprite (ch.Hair.container.gameObject).color = Color.red;
+		ch.Hair.container.gameObject.AddComponent<DefaultHairColor> ().defaultHairColor = Color.black;
+		return ch;
+	}
+
+	static PickController Tool<T> (string name, Vector2 pos, out T tool) where T : Component
+	{
+		PickController pc = Play.Item (name, pos);
+		tool = pc.gameObject.AddComponent<T> ();
+		return pc;
+	}
+
+	static void Hold (Vector2 p, float seconds = 0f)
+	{
+		EngineHost.SetPointer (p, true); EngineHost.Step ();
+		if (seconds > 0f) Play.Run (seconds);
+	}
+
+	// A loose braid with a default colour of black, drawn blue.
+	static PickController LooseBraid (Vector2 pos)
+	{
+		PickController b = Play.Item ("Braid", pos);
+		b.gameObject.AddComponent<Braid> ();
+		b.gameObject.AddComponent<GetNewDefaultHairColor> ();
+		b.gameObject.AddComponent<DefaultHairColor> ().defaultHairColor = Color.black;
+		b.MainSprite.color = Color.blue;
+		return b;
+	}
+
+	[Fact]
+	public void H01_HairMachineLowersCyclesStylesAndRises ()
+	{
+		HairMachine m = null; CharController girl = null; SpriteRenderer[] styles = new SpriteRenderer[3];
+		Play.Level (() =>
+		{
+			Play.Obj ("Menu", Vector2.zero).AddComponent<MenuCanvas> ();
+			Container chair = Play.Cont ("Chair", new Vector2 (0, 0), TagName.SittingArea);
+			girl = Girl (new Vector2 (0, 0), chair.transform);
+			Play.Floor (-5);
+			Tool ("Machine", new Vector2 (0, 4), out m);
+			m.GetComponent<PickController> ().disableMove = true;
+			m.HairMachineChair = chair;
+			m.moveDownSound = EngineHost.MakeClip ("ding", 1f);
+			m.Hairs = Play.Obj ("Hairs", new Vector2 (0, 4), m.transform);
+			for (int i = 0; i < 3; i++) { styles[i] = Play.Sprite (Play.Obj ("Style" + i, new Vector2 (0, 4), m.Hairs.transform)); styles[i].gameObject.SetActive (false); }
+			m.Hairs.SetActive (false);
+			m.ButtonLeft = Play.Item ("Left", new Vector2 (-3, 4)); m.ButtonRight = Play.Item ("Right", new Vector2 (3, 4));
+			foreach (PickController b in new[] { m.ButtonLeft, m.ButtonRight }) { b.disableMove = true; b.gameObject.SetActive (false); }
+		});
+		SpriteRenderer hair = girl.Hair.container.GetComponent<SpriteRenderer> ();
+		hair.sprite = styles[1].sprite;
+		Play.Tap (new Vector2 (0, 4));
+		Assert.True (Play.Playing ("ding"));
+		Assert.False (girl.Hair.container.GetComponent<BoxCollider2D> ().enabled);
+		Play.Run (1.1f);
+		Assert.Equal (new Vector3 (0, 1.8f, 0), m.transform.position);
+		Assert.True (m.ButtonRight.gameObject.activeSelf && styles[1].gameObject.activeInHierarchy);
+		Assert.Equal (Color.red, styles[2].color);
+		Play.Tap (new Vector2 (3, 4));
+		Play.Tap (new Vector2 (3, 4));
+		Assert.Same (styles[0].sprite, hair.sprite);
+		Play.Tap (new Vector2 (-3, 4));
+		Assert.Same (styles[2].sprite, hair.sprite);
+		Assert.True (styles[2].gameObject.activeSelf && !styles[0].gameObject.activeSelf);
+		Play.Tap (new Vector2 (0, 1.8f));
+		Play.Run (1.1f);
+		Assert.Equal (new Vector3 (0, 4, 0), m.transform.position);
+		Assert.False (m.ButtonLeft.gameObject.activeSelf || m.Hairs.activeSelf);
+		Assert.True (girl.Hair.container.GetComponent<BoxCollider2D> ().enabled && girl.GetComponent<BoxCollider2D> ().enabled);
+		Play.Tap (new Vector2 (0, 4));
+		Play.Run (1.1f);
+		girl.gameObject.AddComponent<PolygonCollider2D> ();
+		Play.Drag (new Vector2 (0, 0), new Vector2 (-4, 0));
+		Play.Run (1.1f);
+		Assert.Equal (new Vector3 (0, 4, 0), m.transform.position);
+		Assert.True (girl.GetComponent<BoxCollider2D> ().enabled);
+	}
+
+	[Fact]
+	public void H02_HairDyePaintsHairAndBraidSoundingOnlyOnChange ()
+	{
+		HairDye dye = null; CharController girl = null; PickController braid = null;
+		Play.Level (() =>
+		{
+			girl = Girl (new Vector2 (4, -1));
+			braid = LooseBraid (new Vector2 (0, 3));
+			Tool ("Dye", new Vector2 (-3, 0), out dye);
+			dye.Raycast = Play.Obj ("Tip", new Vector2 (-3, 0), dye.transform).transform;
+			dye.DyeColor = Color.green;
+			dye.sound = EngineHost.MakeClip ("ding", 1f);
+		});
+		braid.GetComponent<GetNewDefaultHairColor> ().wasDecolored = true;
+		Hold (new Vector2 (-3, 0));
+		Hold (new Vector2 (4, 0));
+		Assert.Equal (Color.green, girl.Hair.container.GetComponent<SpriteRenderer> ().color);
+		Assert.True (Play.Playing ("ding"));
+		Hold (new Vector2 (4, 0), 1.2f);
+		Assert.False (Play.Playing ("ding"));
+		Hold (new Vector2 (0, 3));
+		Assert.Equal (Color.green, braid.MainSprite.color);
+		Assert.False (braid.GetComponent<GetNewDefaultHairColor> ().wasDecolored);
+		Assert.True (Play.Playing ("ding"));
+	}
+
+	[Fact]
+	public void H03_HairBleachRestoresDefaultColourAndMarksBraid ()
+	{
+		HairBleach bleach = null; CharController girl = null; PickController braid = null;
+		Play.Level (() =>
+		{
+			girl = Girl (new Vector2 (4, -1));
+			braid = LooseBraid (new Vector2 (0, 3));
+			Tool ("Bleach", new Vector2 (-3, 0), out bleach);
+			bleach.Raycast = Play.Obj ("Tip", new Vector2 (-3, 0), bleach.transform).transform;
+			bleach.sound = EngineHost.MakeClip ("ding", 1f);
+		});
+		Hold (new Vector2 (-3, 0));
+		Hold (new Vector2 (4, 0));
+		Assert.Equal (Color.black, girl.Hair.container.GetComponent<SpriteRenderer> ().color);
+		Assert.True (Play.Playing ("ding"));
+		Hold (new Vector2 (0, 3));
+		Assert.Equal (Color.black, braid.MainSprite.color);
+		Assert.True (braid.GetComponent<GetNewDefaultHairColor> ().wasDecolored);
+	}
+
+	[Fact]
+	public void H04_HairStraightenerSteamsOverBareHairOnly ()
+	{
+		HairStraightener tool = null; CharController girl = null;
+		Play.Level (() =>
+		{
+			girl = Girl (new Vector2 (4, -1));
+			Tool ("Straightener", new Vector2 (-3, 0), out tool);
+			tool.Raycast = Play.Obj ("Tip", new Vector2 (-3, 0), tool.transform).transform;
+			tool.spriteToOpen = Play.Obj ("Jaw", new Vector2 (-3, 0), tool.transform).transform;
+			tool.ps = Play.Obj ("Steam", new Vector2 (-3, 0), tool.transform).AddComponent<ParticleSystem> ();
+			tool.sound = EngineHost.MakeClip ("loop", 1f);
+		});
+		Hold (new Vector2 (-3, 0));
+		Hold (new Vector2 (4, 0));
+		Assert.Equal (4f, tool.spriteToOpen.localEulerAngles.z, 3);
+		Assert.True (tool.ps.isPlaying && Play.Playing ("loop"));
+		Hold (new Vector2 (0, 0));
+		Assert.Equal (0f, tool.spriteToOpen.localEulerAngles.z, 3);
+		Assert.False (tool.ps.isPlaying || Play.Playing ("loop"));
+		Tool ("Roller", new Vector2 (4, 0), out Hairroler roller).transform.SetParent (girl.Hair.container.transform);
+		Hold (new Vector2 (4, 0));
+		Assert.False (tool.ps.isPlaying);
+		EngineHost.SetPointer (new Vector2 (4, 0), false); EngineHost.Step ();
+		Assert.Equal (4f, tool.spriteToOpen.localEulerAngles.z, 3);
+	}
+
+	[Fact]
+	public void H05_HairrolerPreviewsAttachesAndBlocksFrontBraid ()
+	{
+		Hairroler roller = null; CharController girl = null; PickController braidRoller = null;
+		Play.Level (() =>
+		{
+			girl = Girl (new Vector2 (4, -1));
+			braidRoller = Play.Item ("BraidRoller", new Vector2 (5, -2));
+			braidRoller.transform.SetParent (girl.BraidFront.container.transform);
+			Tool ("Roller", new Vector2 (-3, 0), out roller).targetContainers.Add (TagName.CharHair);
+			roller.hair = EngineHost.MakeSprite ("hair with roller", 1, 1);
+			roller.hairRoller = EngineHost.MakeSprite ("roller on hair", 1, 1);
+		});
+		SpriteRenderer hair = girl.Hair.container.GetComponent<SpriteRenderer> ();
+		Sprite own = hair.sprite, rollerSprite = roller.GetComponent<SpriteRenderer> ().sprite;
+		Hold (new Vector2 (-3, 0));
+		Hold (new Vector2 (4, 0));
+		Assert.Same (roller.hair, hair.sprite);
+		Hold (new Vector2 (0, 3));
+		Assert.Same (own, hair.sprite);
+		Play.Drag (new Vector2 (0, 3), new Vector2 (4, 0), 1);
+		Assert.Same (roller.hair, hair.sprite);
+		Assert.Equal (girl.Hair.container.transform, roller.transform.parent);
+		Assert.Same (roller.hairRoller, roller.GetComponent<SpriteRenderer> ().sprite);
+		Assert.False (roller.GetComponent<BoxCollider2D> ().enabled);
+		Assert.True (braidRoller == null && girl.BraidFront.container.DoNotAcceptAnything);
+		girl.Hair.container.Discard (roller.GetComponent<PickController> ());
+		Assert.False (girl.BraidFront.container.DoNotAcceptAnything);
+		Assert.Same (rollerSprite, roller.GetComponent<SpriteRenderer> ().sprite);
+	}
+
+	[Fact]
+	public void H06_BrushAnimatesOverStampWithSoundOncePerCooldown ()
+	{
+		Brush brush = null; Animator anim = null;
+		Play.Level (() =>
+		{
+			Play.Cont ("Stamp", new Vector2 (3, 0), TagName.Powder);
+			Play.Cont ("Other", new Vector2 (0, 3), TagName.Face);
+			anim = Tool ("Brush", new Vector2 (-3, 0), out brush).gameObject.AddComponent<Animator> ();
+			brush.raycast = Play.Obj ("Tip", new Vector2 (-3, 0), brush.transform).transform;
+			brush.containers = new List<TagName> { TagName.Powder };
+			brush.particleSystem = Play.Obj ("Dust", new Vector2 (-3, 0), brush.transform).AddComponent<ParticleSystem> ();
+			brush.sound = EngineHost.MakeClip ("ding", 0.5f);
+			brush.soundCooldown = 1f;
+		});
+		Assert.False (anim.enabled);
+		Hold (new Vector2 (-3, 0));
+		Hold (new Vector2 (3, 0));
+		Assert.True (anim.enabled && brush.particleSystem.isPlaying && Play.Playing ("ding"));
+		Assert.Equal ("Play", anim.currentState);
+		Hold (new Vector2 (3, 0), 0.6f);
+		Assert.False (Play.Playing ("ding"));
+		Hold (new Vector2 (3, 0), 0.4f);
+		Assert.True (Play.Playing ("ding"));
+		Hold (new Vector2 (0, 3));
+		Assert.False (anim.enabled || brush.particleSystem.isPlaying);
+		Assert.Equal ("Default", anim.currentState);
+		Play.Drag (new Vector2 (0, 3), new Vector2 (3, 0), 1);
+		Assert.False (anim.enabled);
+	}
+
+	[Fact]
+	public void H07_BrushParticleEffectTiltsAndPuffsOverPowderOrFace ()
+	{
+		BrushParticleEffect brush = null; Animator anim = null;
+		Play.Level (() =>
+		{
+			Play.Cont ("Powder", new Vector2 (3, 0), TagName.Powder);
+			Play.Cont ("Face", new Vector2 (0, 3), TagName.Face);
+			PickController pc = Tool ("Brush", new Vector2 (-3, 0), out brush);
+			pc.targetContainers.AddRange (new[] { TagName.Powder, TagName.Face });
+			anim = pc.gameObject.AddComponent<Animator> ();
+			anim.enabled = false;
+			brush.MoveBrushInUse = true;
+			brush.Animation = Play.Obj ("Puff", new Vector2 (-3, 0), brush.transform).AddComponent<ParticleSystem> ();
+		});
+		Hold (new Vector2 (-3, 0));
+		Hold (new Vector2 (0, 3));
+		Assert.True (anim.enabled && brush.Animation.isPlaying);
+		Hold (new Vector2 (0, 3));
+		Assert.False (brush.Animation.isPlaying);
+		Hold (new Vector2 (3, 0));
+		Assert.Equal (30f, brush.transform.eulerAngles.z, 3);
+		Hold (new Vector2 (-3, -3), 0.3f);
+		Assert.True (anim.enabled);
+		Hold (new Vector2 (-3, -3), 0.3f);
+		Assert.False (anim.enabled);
+		Hold (new Vector2 (0, 3), 0.6f);
+		Assert.True (anim.enabled);
+		Play.Drag (new Vector2 (0, 3), new Vector2 (-3, -3), 1);
+		Assert.False (anim.enabled);
+	}
+
+	[Fact]
+	public void H08_BoomReleasedOverFaceErasesMakeUpAndDestroysItself ()
+	{
+		Boom boom = null; CharController girl = null; PickController sticker = null; SpriteRenderer mouth = null, eyes = null;
+		Play.Level (() =>
+		{
+			girl = Girl (new Vector2 (4, -1));
+			Play.Cont ("Face", new Vector2 (2, 1), TagName.Face, girl.transform);
+			sticker = Play.Item ("Sticker", new Vector2 (6, 2));
+			sticker.transform.SetParent (Play.Cont ("Cheek", new Vector2 (6, 2), TagName.Sticker, girl.transform).transform);
+			mouth = Play.Sprite (Play.Cont ("Mouth", new Vector2 (4, 0.5f), TagName.CharMouth, girl.transform, 0.2f).gameObject);
+			eyes = Play.Sprite (Play.Cont ("Eyes", new Vector2 (4, 1.5f), TagName.EyeMakeup, girl.transform, 0.2f).gameObject);
+			Tool ("Boom", new Vector2 (-3, 0), out boom).targetContainers.Add (TagName.Face);
+			boom.destroyEffect = EngineHost.MakePrefab (Play.Obj ("Stars", Vector2.zero)).AddComponent<ParticleSystem> ();
+		});
+		Play.Drag (new Vector2 (-3, 0), new Vector2 (2, 1));
+		EngineHost.Step ();
+		Assert.True (boom == null && sticker == null);
+		Assert.Equal (Color.black, girl.Hair.container.GetComponent<SpriteRenderer> ().color);
+		Assert.Equal (new Color (0, 0, 0, 0), mouth.color);
+		Assert.Equal (new Color (0, 0, 0, 0), eyes.color);
+		Assert.InRange (Vector3.Distance (new Vector3 (2, 1, 0), Object.FindObjectOfType<ParticleSystem> ().transform.position), 0f, 0.01f);
+	}
+}
