@@ -5,20 +5,13 @@ using Zalmera;
 
 public class ToolsStudioTests
 {
-	// A girl with hat, band, hair (1 x 1 at pos + (0, 1)), outfit and front-braid containers.
-	static CharController Girl (Vector2 pos, Transform parent = null)
+	// Play.Character's girl with red hair whose default colour is black; hair at pos + (0, 1.3).
+	static CharController Girl (Vector2 pos)
 	{
-		GameObject go = Play.Obj ("Girl", pos, parent);
-		Play.Sprite (go, 1f, 1f, "S_PICK", 0);
-		go.AddComponent<PickController> ();
-		CharController ch = go.AddComponent<CharController> ();
-		ch.CharType = CharController.CharacterType.GIRL;
-		ch.Hat.container = Play.Cont ("Hat", pos + new Vector2 (0, 3), TagName.CharHat, go.transform, 0.2f);
-		ch.Band.container = Play.Cont ("Band", pos + new Vector2 (1, 3), TagName.Unknown, go.transform, 0.2f);
-		ch.Outfit.container = Play.Cont ("Outfit", pos + new Vector2 (0, -2), TagName.CharOutfit, go.transform, 0.2f);
-		ch.BraidFront.container = Play.Cont ("BraidFront", pos + new Vector2 (1, -1), TagName.Braid, go.transform, 0.2f);
-		ch.Hair.container = Play.Cont ("Hair", pos + new Vector2 (0, 1), TagName.CharHair, go.transform);
-		Play.Sprite (ch.Hair.container.gameObject).color = Color.red;
+		Play.Menu ();
+		CharController ch = Play.Character ("Girl", pos, CharController.CharacterType.GIRL);
+		Play.Sprite (ch.Mouth.container.gameObject);
+		ch.Hair.container.GetComponent<SpriteRenderer> ().color = Color.red;
 		ch.Hair.container.gameObject.AddComponent<DefaultHairColor> ().defaultHairColor = Color.black;
 		return ch;
 	}
@@ -53,9 +46,9 @@ public class ToolsStudioTests
 		HairMachine m = null; CharController girl = null; SpriteRenderer[] styles = new SpriteRenderer[3];
 		Play.Level (() =>
 		{
-			Play.Obj ("Menu", Vector2.zero).AddComponent<MenuCanvas> ();
 			Container chair = Play.Cont ("Chair", new Vector2 (0, 0), TagName.SittingArea);
-			girl = Girl (new Vector2 (0, 0), chair.transform);
+			girl = Girl (new Vector2 (0, 0));
+			girl.transform.SetParent (chair.transform);
 			Play.Floor (-5);
 			Tool ("Machine", new Vector2 (0, 4), out m);
 			m.GetComponent<PickController> ().disableMove = true;
@@ -89,7 +82,6 @@ public class ToolsStudioTests
 		Assert.True (girl.Hair.container.GetComponent<BoxCollider2D> ().enabled && girl.GetComponent<BoxCollider2D> ().enabled);
 		Play.Tap (new Vector2 (0, 4));
 		Play.Run (1.1f);
-		girl.gameObject.AddComponent<PolygonCollider2D> ();
 		Play.Drag (new Vector2 (0, 0), new Vector2 (-4, 0));
 		Play.Run (1.1f);
 		Assert.Equal (new Vector3 (0, 4, 0), m.transform.position);
@@ -102,7 +94,7 @@ public class ToolsStudioTests
 		HairDye dye = null; CharController girl = null; PickController braid = null;
 		Play.Level (() =>
 		{
-			girl = Girl (new Vector2 (4, -1));
+			girl = Girl (new Vector2 (4, -1.3f));
 			braid = LooseBraid (new Vector2 (0, 3));
 			Tool ("Dye", new Vector2 (-3, 0), out dye);
 			dye.Raycast = Play.Obj ("Tip", new Vector2 (-3, 0), dye.transform).transform;
@@ -128,7 +120,7 @@ public class ToolsStudioTests
 		HairBleach bleach = null; CharController girl = null; PickController braid = null;
 		Play.Level (() =>
 		{
-			girl = Girl (new Vector2 (4, -1));
+			girl = Girl (new Vector2 (4, -1.3f));
 			braid = LooseBraid (new Vector2 (0, 3));
 			Tool ("Bleach", new Vector2 (-3, 0), out bleach);
 			bleach.Raycast = Play.Obj ("Tip", new Vector2 (-3, 0), bleach.transform).transform;
@@ -149,7 +141,7 @@ public class ToolsStudioTests
 		HairStraightener tool = null; CharController girl = null;
 		Play.Level (() =>
 		{
-			girl = Girl (new Vector2 (4, -1));
+			girl = Girl (new Vector2 (4, -1.3f));
 			Tool ("Straightener", new Vector2 (-3, 0), out tool);
 			tool.Raycast = Play.Obj ("Tip", new Vector2 (-3, 0), tool.transform).transform;
 			tool.spriteToOpen = Play.Obj ("Jaw", new Vector2 (-3, 0), tool.transform).transform;
@@ -176,8 +168,8 @@ public class ToolsStudioTests
 		Hairroler roller = null; CharController girl = null; PickController braidRoller = null;
 		Play.Level (() =>
 		{
-			girl = Girl (new Vector2 (4, -1));
-			braidRoller = Play.Item ("BraidRoller", new Vector2 (5, -2));
+			girl = Girl (new Vector2 (4, -1.3f));
+			braidRoller = Play.Item ("BraidRoller", new Vector2 (3.6f, -0.1f));
 			braidRoller.transform.SetParent (girl.BraidFront.container.transform);
 			Tool ("Roller", new Vector2 (-3, 0), out roller).targetContainers.Add (TagName.CharHair);
 			roller.hair = EngineHost.MakeSprite ("hair with roller", 1, 1);
@@ -270,11 +262,11 @@ public class ToolsStudioTests
 		Boom boom = null; CharController girl = null; PickController sticker = null; SpriteRenderer mouth = null, eyes = null;
 		Play.Level (() =>
 		{
-			girl = Girl (new Vector2 (4, -1));
+			girl = Girl (new Vector2 (4, -1.3f));
 			Play.Cont ("Face", new Vector2 (2, 1), TagName.Face, girl.transform);
 			sticker = Play.Item ("Sticker", new Vector2 (6, 2));
 			sticker.transform.SetParent (Play.Cont ("Cheek", new Vector2 (6, 2), TagName.Sticker, girl.transform).transform);
-			mouth = Play.Sprite (Play.Cont ("Mouth", new Vector2 (4, 0.5f), TagName.CharMouth, girl.transform, 0.2f).gameObject);
+			mouth = girl.Mouth.container.GetComponent<SpriteRenderer> ();
 			eyes = Play.Sprite (Play.Cont ("Eyes", new Vector2 (4, 1.5f), TagName.EyeMakeup, girl.transform, 0.2f).gameObject);
 			Tool ("Boom", new Vector2 (-3, 0), out boom).targetContainers.Add (TagName.Face);
 			boom.destroyEffect = EngineHost.MakePrefab (Play.Obj ("Stars", Vector2.zero)).AddComponent<ParticleSystem> ();
