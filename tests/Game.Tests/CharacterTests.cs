@@ -147,6 +147,24 @@ public class CharacterTests
 	}
 
 	[Fact]
+	public void C05_OpenStripFilesOnlyDropsOverItOrBelowTheFloor ()
+	{
+		CharController kid = null;
+		Scene (() => kid = Play.Character ("Kid", new Vector2 (0, -1.5f), filed: true));
+		MenuCanvas.Instance.PressedCharacters ();
+		kid.visibilityObject.Show ();
+		Play.Drag (new Vector2 (0, -1.5f), new Vector2 (2, 1));
+		Play.Run (1f);
+		Assert.True (kid.gameObject.activeSelf);
+		Play.Drag (new Vector2 (2, -1.5f), new Vector2 (3, -3.5f));
+		Assert.False (kid.gameObject.activeSelf);
+		kid.visibilityObject.Show ();
+		MenuCanvas.Instance.PressedCharacters ();
+		Play.Drag (new Vector2 (3, -3.5f), new Vector2 (-2, -4.5f));
+		Assert.True (kid.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void C06_ItemIsCentredBetweenHandsAndFollowsTheFeet ()
 	{
 		CharController kid = null, teen = null; PickController guitar = null, drum = null;
@@ -237,5 +255,66 @@ public class CharacterTests
 		Play.Drag (new Vector2 (0, 0), new Vector2 (-4, 3));
 		Play.Run (0.05f);
 		Assert.True (hair.enabled);
+	}
+
+	[Fact]
+	public void C10_EmotionMenuSetsTheFace ()
+	{
+		CharController kid = null; EmotionManager menu = null; Emotion face = null; SpriteRenderer closed = null;
+		Scene (() =>
+		{
+			kid = Play.Character ("Kid", new Vector2 (-3, -1.5f));
+			face = kid.gameObject.AddComponent<Emotion> ();
+			Sprite[] Sprites (string n) { Sprite[] a = new Sprite[6]; for (int i = 0; i < 6; i++) a[i] = EngineHost.MakeSprite (n + "0" + (6 - i), 1, 1); return a; }
+			face.faces = Sprites ("face"); face.mouths = Sprites ("mouth");
+			SpriteRenderer[] parts = new SpriteRenderer[6];
+			for (int i = 0; i < 6; i++) parts[i] = Play.Sprite (Play.Obj ("Part " + i, new Vector2 (-3, 0), kid.transform));
+			face.characterHead = parts[0]; face.characterFace = parts[1]; face.characterMouth = parts[2];
+			face.CharacterEyes = parts[3]; face.CharacterEyeMakeup = parts[4]; face.hairContainer = kid.Hair.container;
+			face.NormalEyes = EngineHost.MakeSprite ("eyes", 1, 1); face.LaughingEyes = EngineHost.MakeSprite ("laughing eyes", 1, 1);
+			EyeBlinking blink = parts[5].gameObject.AddComponent<EyeBlinking> ();
+			closed = blink.closedEyes = parts[5]; blink.interval = 1f; blink.closedTime = 0.5f;
+			GameObject ui = Play.Obj ("Emotions", new Vector2 (0, 6));
+			ui.AddComponent<Animator> ();
+			menu = ui.AddComponent<EmotionManager> ();
+			menu.selfHideIn = 1f;
+			menu.maleSound = new List<EmotionManager.EmotionSound> ();
+			for (int i = 0; i < 6; i++)
+			{
+				PickController pick = Play.Item ("Emotion " + i, new Vector2 (i * 0.7f - 1.75f, 6));
+				pick.transform.SetParent (ui.transform); pick.disableMove = true;
+				pick.BoxColliderObj.size = new Vector2 (0.5f, 0.5f);
+				for (int j = 0; j < 6; j++) Play.Sprite (Play.Obj ("Part " + j, new Vector2 (i * 0.7f - 1.75f, 6), pick.transform));
+				menu.maleSound.Add (new EmotionManager.EmotionSound { Kid = EngineHost.MakeClip ("ding", 1), Adult = EngineHost.MakeClip ("loop", 1) });
+			}
+		});
+		Camera.main.transform.position = new Vector3 (0, 2, 0);
+		Transform[] picks = Array.ConvertAll (menu.GetComponentsInChildren<PickController> (true), p => p.transform);
+		EngineHost.SetPointer (new Vector2 (-3, -1.5f), true); Play.Run (1.1f);
+		Assert.True (menu.gameObject.activeSelf);
+		Assert.Same (kid, menu.selectedCharacter);
+		Assert.Equal ("emotion_pop_up", menu.GetComponent<Animator> ().currentState);
+		Assert.Equal ("face04", picks[3].GetChild (1).GetComponent<SpriteRenderer> ().sprite.name);
+		EngineHost.SetPointer (new Vector2 (-3, -1.5f), false); EngineHost.Step ();
+		Play.Tap (picks[3].position);
+		Assert.False (menu.gameObject.activeSelf);
+		Assert.Equal ("face04", face.characterFace.sprite.name);
+		Assert.Equal ("mouth04", face.characterMouth.sprite.name);
+		Assert.Same (face.NormalEyes, face.CharacterEyes.sprite);
+		Assert.True (Play.Playing ("ding") && !Play.Playing ("loop"));
+		Play.Run (1.2f);
+		Assert.False (closed.enabled);
+		Play.Tap (new Vector2 (-3, -1.5f)); EngineHost.SetPointer (new Vector2 (-3, -1.5f), true); EngineHost.Step (); EngineHost.Step ();
+		Assert.True (menu.gameObject.activeSelf);
+		EngineHost.SetPointer (new Vector2 (-3, -1.5f), false); EngineHost.Step ();
+		Play.Tap (picks[1].position);
+		Assert.Same (face.LaughingEyes, face.CharacterEyes.sprite);
+		Play.Run (1.2f);
+		Assert.True (closed.enabled);
+		EngineHost.SetPointer (new Vector2 (-3, -1.5f), true); Play.Run (1.1f);
+		EngineHost.SetPointer (new Vector2 (-3, -1.5f), false); Play.Run (0.9f);
+		Assert.True (menu.gameObject.activeSelf);
+		Play.Run (0.2f);
+		Assert.False (menu.gameObject.activeSelf);
 	}
 }
