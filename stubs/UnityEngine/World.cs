@@ -70,12 +70,16 @@ namespace UnityEngine
 			if (now == wasActive || suspendMessages > 0) return;
 			if (now) ActivateTree (go);
 			else
+			{
+				// A deactivated sound stops and does not resume on its own.
+				foreach (AudioSource a in go.GetComponentsInChildren<AudioSource> (true)) a.Stop ();
 				foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour> (true))
 				{
 					if (b.gameObject.activeSelf == false && b.gameObject != go) continue;
 					Sleep (b);
 					b.StopAllCoroutines ();
 				}
+			}
 		}
 
 		internal static void EnabledChanged (Behaviour behaviour)
