@@ -42,7 +42,9 @@ static class Program
 		screens.scenes = new List<Zalmera.Scene> { new Zalmera.Scene { currentScene = Zalmera.Scene.Type.Salon, Navigator = cam.transform, sceneClip = sound.clips[3] } };
 		GameObject ui = Make ("UI", Vector2.zero, null);
 		ui.AddComponent<MenuCanvas> ();
-		Make ("Characters strip", new Vector2 (512, 48), ui.transform).AddComponent<MenuLayout> ();
+		GameObject strip = Make ("Characters strip", new Vector2 (512, 48), ui.transform);
+		strip.AddComponent<RectTransform> ().sizeDelta = new Vector2 (1024, 96);
+		strip.AddComponent<MenuLayout> ();
 
 		GameObject floor = Make ("Floor", new Vector2 (0, -3.5f), null);
 		floor.layer = LayerMask.NameToLayer ("GroundColliders");
@@ -70,8 +72,6 @@ static class Program
 		kid.Sitting = EngineHost.MakeSprite ("Kid sitting", 1f, 2f);
 		kid.Sleeping = EngineHost.MakeSprite ("Kid sleeping", 1f, 3f);
 		kid.menuPosition = Make ("Kid menu place", Vector2.zero, ui.transform).transform;
-		foreach (var f in typeof (CharController).GetFields ())
-			if (f.FieldType == typeof (CharController.CharContainer)) f.SetValue (kid, new CharController.CharContainer ());
 		kid.LeftHand.container = Slot ("Left hand", new Vector2 (-2.6f, -1.5f), TagName.CharHandL, body.transform, 0.3f);
 		kid.RightHand.container = Slot ("Right hand", new Vector2 (-1.4f, -1.5f), TagName.CharHandR, body.transform, 0.3f);
 		kid.Hat.container = Slot ("Head", new Vector2 (-2, 0f), TagName.CharHat, body.transform, 0.5f);

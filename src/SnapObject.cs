@@ -59,9 +59,7 @@ namespace Zalmera
 		 	}
 			defaultDirection = direction;
 			defaultPosition = spriteToSnap.localPosition;
-			// Copies the raw quaternion x, y, z components, not Euler angles, and these are later
-			// passed to Quaternion.Euler.
-			defaultRotation = new Vector3 (spriteToSnap.localRotation.x, spriteToSnap.localRotation.y, spriteToSnap.localRotation.z);
+			defaultRotation = spriteToSnap.localEulerAngles;
 			pc = GetComponent<PickController> ();
 			pc.OnMouseDrag += HandleMouseDrag;
 			pc.OnMouseUp += HandleMouseUp;

@@ -16,6 +16,7 @@ public class ItemTests
 			PickController brush = Play.Item ("Brush", new Vector2 (4, 0));
 			snap = brush.gameObject.AddComponent<SnapObject> ();
 			snap.spriteToSnap = Play.Obj ("Tip", new Vector2 (4, 0), brush.transform).transform;
+			snap.spriteToSnap.localRotation = Quaternion.Euler (0, 0, 30);
 			snap.raycastLeft = Play.Obj ("L", new Vector2 (3.5f, 0), brush.transform).transform;
 			snap.raycastRight = Play.Obj ("R", new Vector2 (4.5f, 0), brush.transform).transform;
 			ps = Play.Obj ("Ps", new Vector2 (4, 0), brush.transform).AddComponent<ParticleSystem> ();
@@ -33,12 +34,13 @@ public class ItemTests
 		Assert.True (Play.Playing ("loop"));
 		Hold (new Vector2 (4, 0));
 		Assert.Equal (Vector3.zero, snap.spriteToSnap.localPosition);
+		Assert.Equal (30f, snap.spriteToSnap.localEulerAngles.z, 3);
 		Assert.True (Play.Playing ("drop") && !Play.Playing ("loop") && !ps.isPlaying);
 		Hold (new Vector2 (0.8f, 0));
 		Assert.Equal (new Vector3 (0, 1, 0), snap.spriteToSnap.localPosition);
 		EngineHost.SetPointer (new Vector2 (0.8f, 0), false); EngineHost.Step ();
 		Assert.Equal (Vector3.zero, snap.spriteToSnap.localPosition);
-		Assert.Equal (0f, snap.spriteToSnap.localEulerAngles.z, 3);
+		Assert.Equal (30f, snap.spriteToSnap.localEulerAngles.z, 3);
 		Assert.True (!Play.Playing ("ding") && !ps.isPlaying);
 	}
 
@@ -149,5 +151,86 @@ public class ItemTests
 		Assert.Equal (0f, reader.offset.y, 3);
 		Play.Drag (new Vector2 (3, 0), Vector2.zero); Play.Run (1.2f);
 		Assert.Equal (1, bill.BillSpawnArea.childCount);
+	}
+
+	[Fact]
+	public void I02_InstrumentPlaysOnCharacterAndMutesWhenRemovedOrHidden ()
+	{
+		CharController kid = null; InstrumentManager guitar = null; ParticleSystem ps = null;
+		Play.Level (() =>
+		{
+			Play.Menu (); Play.Floor (-3);
+			kid = Play.Character ("Kid", new Vector2 (0, -1.5f), filed: true);
+			kid.Instrument.container.gameObject.AddComponent<OverriderSortOrder> ().sortingOrder = 20;
+			guitar = Play.Item ("Guitar", new Vector2 (4, -2.5f), TagName.Unknown).gameObject.AddComponent<InstrumentManager> ();
+			guitar.sound = EngineHost.MakeClip ("loop", 1f);
+			ps = Play.Obj ("Notes", new Vector2 (4, -2), guitar.transform).AddComponent<ParticleSystem> ();
+		});
+		kid.visibilityObject.Show ();
+		AudioController sound = guitar.soundController;
+		Assert.True (sound.IsPlaying && sound.Mute && !ps.isPlaying);
+		Play.Drag (new Vector2 (4, -2.5f), new Vector2 (0, -2));
+		Assert.Same (kid.Instrument.container.transform, guitar.transform.parent);
+		Assert.True (sound.IsPlaying && !sound.Mute && ps.isPlaying);
+		Play.Drag (new Vector2 (0, -1), new Vector2 (2, -1)); Play.Run (1f);
+		Near (kid.transform.position, sound.transform.position);
+		MenuCanvas.Instance.PressedCharacters ();
+		Play.Drag (new Vector2 (2, -1), new Vector2 (-2, -4.5f));
+		Assert.True (sound.Mute && !ps.isPlaying);
+		kid.visibilityObject.Show ();
+		Assert.True (!sound.Mute && ps.isPlaying);
+		Play.Drag (guitar.transform.position, new Vector2 (4, 0));
+		Assert.True (sound.Mute && !ps.isPlaying);
+	}
+
+	[Fact]
+	public void I04_PhoneSpriteHeldLookStaysOnlyWithCharacter ()
+	{
+		PickController phone = null; Sprite held = EngineHost.MakeSprite ("held", 0.5f, 1f), rest = null;
+		Play.Level (() =>
+		{
+			Play.Menu (); Play.Floor (-3);
+			Play.Character ("Kid", new Vector2 (0, -1.5f));
+			Play.Cont ("Shelf", new Vector2 (4, 1), TagName.Face);
+			phone = Play.Item ("Phone", new Vector2 (4, -2.5f), TagName.CharHandR, TagName.Face);
+			rest = phone.MainSprite.sprite;
+			PhoneSprite look = phone.gameObject.AddComponent<PhoneSprite> ();
+			look.NewSprite = held; look.DefaultSize.size = Vector2.one;
+			look.OnClickSize.size = new Vector2 (0.5f, 1); look.OnClickSize.offset = new Vector2 (0, 0.2f);
+		});
+		Hold (new Vector2 (4, -2.5f));
+		Assert.Same (held, phone.MainSprite.sprite);
+		Assert.Equal (new Vector2 (0.5f, 1), phone.BoxColliderObj.size);
+		Assert.Equal (new Vector2 (0, 0.2f), phone.BoxColliderObj.offset);
+		EngineHost.SetPointer (new Vector2 (4, -2.5f), false); EngineHost.Step ();
+		Assert.Same (held, phone.MainSprite.sprite);
+		Play.Run (0.1f);
+		Assert.Same (rest, phone.MainSprite.sprite);
+		Assert.Equal (Vector2.one, phone.BoxColliderObj.size);
+		Play.Drag (new Vector2 (4, -2.5f), new Vector2 (0.6f, -1.5f)); Play.Run (0.1f);
+		Assert.Same (held, phone.MainSprite.sprite);
+		Play.Drag (new Vector2 (0.6f, -1.5f), new Vector2 (4, 1));
+		Assert.Same (rest, phone.MainSprite.sprite);
+		Assert.Equal (Vector2.zero, phone.BoxColliderObj.offset);
+	}
+
+	[Fact]
+	public void I08_PsSounsLoopResumesWhenCharacterIsShown ()
+	{
+		CharController kid = null;
+		Play.Level (() =>
+		{
+			Play.Menu (); Play.Floor (-3);
+			kid = Play.Character ("Kid", new Vector2 (0, -1.5f), filed: true);
+			Play.Obj ("Bubbles", new Vector2 (0, -0.6f), kid.Mouth.container.transform).AddComponent<PsSouns> ().sound = EngineHost.MakeClip ("loop", 1f);
+		});
+		Assert.False (Play.Playing ("loop"));
+		kid.visibilityObject.Show ();
+		Assert.True (Play.Playing ("loop"));
+		MenuCanvas.Instance.PressedCharacters ();
+		Play.Drag (new Vector2 (0, -1.5f), new Vector2 (-2, -4.5f));
+		Assert.False (Play.Playing ("loop"));
+		kid.visibilityObject.Show ();
+		Assert.True (Play.Playing ("loop"));
 	}
 }
