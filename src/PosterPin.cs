@@ -36,7 +36,7 @@ namespace Zalmera {
 			}
 			
 			picture.localEulerAngles = pokeRotation;
-			StartCoroutine(Moves(picture.localEulerAngles, moveDuration));
+			StartCoroutine(Moves(pokeRotation, moveDuration));
 			yield return null;
 		}
 		
@@ -47,14 +47,14 @@ namespace Zalmera {
 			Vector3 endRotation = new Vector3(-startRotation.x, -startRotation.y, -startRotation.z * 0.7f);
 			float endtime = Time.time + duration;
 			while(endtime > Time.time) {
-				picture.localEulerAngles = Vector3.Lerp(startRotation,pokeRotation, (duration - (endtime- Time.time))/duration);
+				picture.localEulerAngles = Vector3.Lerp(startRotation,endRotation, (duration - (endtime- Time.time))/duration);
 				yield return null;
 			}
 			picture.localEulerAngles = endRotation;
 			// The chain ends once a swing is no longer than a tenth of moveDuration. With
 			// moveDuration 1 the swings last 1, 0.7, 0.49 and so on, and 0.082 is the last.
 			if(duration > moveDuration/10) {
-				StartCoroutine(Moves(picture.localEulerAngles, duration * 0.7f));
+				StartCoroutine(Moves(endRotation, duration * 0.7f));
 			}
 			yield return null;
 		}

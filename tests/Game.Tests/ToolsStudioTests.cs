@@ -279,4 +279,179 @@ public class ToolsStudioTests
 		Assert.Equal (new Color (0, 0, 0, 0), eyes.color);
 		Assert.InRange (Vector3.Distance (new Vector3 (2, 1, 0), Object.FindObjectOfType<ParticleSystem> ().transform.position), 0f, 0.01f);
 	}
+
+	[Fact]
+	public void S01_StudioCameraPrintsPosterOverPhotoAreaAndFlashesOverFace ()
+	{
+		StudioCamera cam = null; CameraScreenshot shot = null; Transform studio = null;
+		Play.Level (() =>
+		{
+			Container area = Play.Cont ("Stage", new Vector2 (4, 0), TagName.StandingArea, null, 3f);
+			area.gameObject.AddComponent<PhotoArea> ();
+			Girl (new Vector2 (4, 0)).transform.SetParent (area.transform);
+			Play.Cont ("Face", new Vector2 (0, 4), TagName.Face);
+			Tool ("Camera", new Vector2 (-3, 0), out cam).targetContainers.AddRange (new[] { TagName.StandingArea, TagName.Face });
+			cam.flash = Play.Obj ("Flash", new Vector2 (-3, 0), cam.transform).AddComponent<ParticleSystem> ();
+			cam.flashSound = EngineHost.MakeClip ("ding", 1f);
+			cam.TargetCamera = Play.Obj ("PhotoCamera", Vector2.zero).AddComponent<Camera> ();
+			shot = cam.TargetCamera.gameObject.AddComponent<CameraScreenshot> ();
+			shot.photoCamera = cam;
+			shot.studioAssets = studio = Play.Obj ("Studio", Vector2.zero).transform;
+			shot.PosterFoldedState = EngineHost.MakeSprite ("folded", 1, 1);
+			GameObject poster = EngineHost.MakePrefab (Play.Obj ("Poster", Vector2.zero));
+			Play.Sprite (Play.Obj ("Photo", Vector2.zero, poster.transform));
+			Play.Sprite (Play.Obj ("Folded", Vector2.zero, poster.transform));
+			poster.AddComponent<PickController> ().gameObject.AddComponent<ShowPosterPlaces> ();
+			shot.PosterPrefab = poster;
+		});
+		Play.Run (0.2f);
+		Assert.False (cam.TargetCamera.gameObject.activeSelf);
+		Hold (new Vector2 (-3, 0));
+		Hold (new Vector2 (3, -1));
+		Assert.True (cam.flash.isPlaying && Play.Playing ("ding") && cam.onCooldown);
+		Assert.Equal (-1f, cam.transform.localScale.x);
+		GameObject poster = Assert.Single (shot.posters);
+		Assert.Equal (1, cam.TargetCamera.renderCount);
+		Assert.False (cam.TargetCamera.enabled || poster.GetComponent<BoxCollider2D> ().enabled);
+		Texture2D photo = poster.transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite.texture;
+		Assert.True (photo.width == 380 && photo.height == 520 && !photo.isReadable);
+		Assert.Same (shot.PosterFoldedState, poster.transform.GetChild (1).GetComponent<SpriteRenderer> ().sprite);
+		Hold (new Vector2 (0.3f, 4), 1.5f);
+		Assert.Equal (studio, poster.transform.parent);
+		Assert.Equal (new Vector3 (24.56f, 8.254f, 99.57f), poster.transform.localPosition);
+		Assert.True (poster.GetComponent<BoxCollider2D> ().enabled && cam.onCooldown);
+		Assert.False (cam.TargetCamera.gameObject.activeSelf);
+		Assert.Equal (1f, cam.transform.localScale.x);
+		Assert.Single (shot.posters);
+		for (int i = 0; i < 9; i++) shot.posters.Add (poster);
+		Hold (new Vector2 (3, -1), 1.5f);
+		Assert.Equal (10, shot.posters.Count);
+		Hold (new Vector2 (-3, -3), 1.2f);
+		Assert.False (cam.onCooldown);
+	}
+
+	static List<Sprite> Sprites (string name)
+	{
+		return new List<Sprite> { EngineHost.MakeSprite (name + 0, 1, 1), EngineHost.MakeSprite (name + 1, 1, 1), EngineHost.MakeSprite (name + 2, 1, 1) };
+	}
+
+	[Fact]
+	public void S02_StudioScreenTapsCycleBackgroundFrameAndPosterLook ()
+	{
+		StudioScreenManager screen = null, monitor = null; CameraScreenshot shot = null;
+		Play.Level (() =>
+		{
+			Tool ("Screen", new Vector2 (0, 0), out screen).disableMove = true;
+			Tool ("Monitor", new Vector2 (3, 0), out monitor).disableMove = true;
+			screen.PhotoCamera = Play.Obj ("PhotoCamera", Vector2.zero).AddComponent<Camera> ();
+			shot = screen.PhotoCamera.gameObject.AddComponent<CameraScreenshot> ();
+			screen.MonitorScreen = monitor.transform;
+			screen.CameraFrame = Play.Sprite (Play.Obj ("Frame", new Vector2 (-3, 0))).transform;
+			screen.Background = Sprites ("bg"); screen.Frame = Sprites ("frame"); screen.PosterFoldedState = Sprites ("folded");
+			monitor.Background = Sprites ("monitor");
+		});
+		SpriteRenderer back = screen.GetComponent<SpriteRenderer> (), frame = screen.CameraFrame.GetComponent<SpriteRenderer> (), mon = monitor.GetComponent<SpriteRenderer> ();
+		foreach (int i in new[] { 0, 1, 2, 0 })
+		{
+			Assert.Same (screen.Background[i], back.sprite);
+			Assert.Same (screen.Frame[i], frame.sprite);
+			Assert.Same (screen.PosterFoldedState[i], shot.PosterFoldedState);
+			Assert.Same (monitor.Background[i], mon.sprite);
+			Play.Tap (Vector2.zero);
+		}
+	}
+
+	static Poster MakePoster (Vector2 pos)
+	{
+		Tool ("Poster", pos, out Poster p).targetContainers.AddRange (new[] { TagName.Poster, TagName.PosterShelf });
+		p.GetComponent<BoxCollider2D> ().size = new Vector2 (2, 2.5f);
+		p.HangingState = Play.Obj ("Hanging", pos, p.transform);
+		p.FoldedState = Play.Obj ("Folded", pos, p.transform);
+		p.openSound = EngineHost.MakeClip ("ding", 1f);
+		return p;
+	}
+
+	[Fact]
+	public void S03_PosterUnfoldsHangsOnWallAndFoldsWhenDiscarded ()
+	{
+		Poster a = null; Container wall = null;
+		Play.Level (() =>
+		{
+			a = MakePoster (new Vector2 (-3, 0));
+			a.transform.rotation = Quaternion.Euler (-16f, 2f, -10f);
+			MakePoster (new Vector2 (-3, -4));
+			wall = Play.Cont ("Wall", new Vector2 (3, 0), TagName.Poster);
+			wall.descardLastItem = true;
+		});
+		BoxCollider2D box = a.GetComponent<BoxCollider2D> ();
+		Hold (new Vector2 (-3, 0));
+		Assert.Equal (Quaternion.identity, a.transform.localRotation);
+		Assert.Equal (new Vector2 (2, 0.5f), box.size);
+		Assert.True (a.FoldedState.activeSelf && !a.HangingState.activeSelf);
+		Play.Drag (new Vector2 (-3, 0), new Vector2 (3, 0), 2);
+		Assert.Equal (wall.transform, a.transform.parent);
+		Assert.Equal (new Vector3 (0.6f, 0.6f, 0.6f), a.transform.localScale);
+		Assert.Equal (new Vector2 (2, 2.5f), box.size);
+		Assert.True (a.HangingState.activeSelf && !a.FoldedState.activeSelf && Play.Playing ("ding"));
+		Play.Drag (new Vector2 (-3, -4), new Vector2 (3, 0));
+		Assert.Null (a.transform.parent);
+		Assert.Equal (Vector3.one, a.transform.localScale);
+		Assert.Equal (new Vector2 (2, 0.5f), box.size);
+		Assert.True (a.FoldedState.activeSelf && !a.HangingState.activeSelf);
+	}
+
+	[Fact]
+	public void S04_PosterPinSwingsPictureInShrinkingSwings ()
+	{
+		PosterPin pin = null; Transform picture = null;
+		Play.Level (() =>
+		{
+			GameObject go = Play.Obj ("Pin", Vector2.zero);
+			go.AddComponent<PickController> ().disableMove = true;
+			pin = go.AddComponent<PosterPin> ();
+			pin.pokeRotation = new Vector3 (0, 0, -10);
+			picture = Play.Sprite (Play.Obj ("Picture", Vector2.zero, go.transform)).transform;
+		});
+		Play.Tap (Vector2.zero);
+		float max = 0f, last = 0f; int swings = 0;
+		for (int i = 0; i < 240; i++)
+		{
+			EngineHost.Step ();
+			float z = picture.localEulerAngles.z > 180f ? picture.localEulerAngles.z - 360f : picture.localEulerAngles.z;
+			max = Mathf.Max (max, Mathf.Abs (z));
+			if (z * last < 0f) swings++;
+			last = z;
+		}
+		Assert.InRange (max, 9.9f, 10.01f);
+		Assert.Equal (8, swings);
+		Assert.InRange (last, -0.6f, -0.5f);
+	}
+
+	[Fact]
+	public void S05_HeldPosterPreviewsOnEmptySpots ()
+	{
+		ShowPosterPlaces poster = null; SpriteRenderer photo = null; List<SpriteRenderer> spots = new List<SpriteRenderer> ();
+		Play.Level (() =>
+		{
+			Tool ("Poster", new Vector2 (-3, 0), out poster);
+			photo = Play.Sprite (Play.Obj ("Photo", new Vector2 (-3, 0), poster.transform));
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject spot = Play.Obj ("Spot" + i, new Vector2 (3 * i, 4));
+				Container c = Play.Cont ("Place", new Vector2 (3 * i, 4), TagName.Poster, spot.transform);
+				if (i == 1) Play.Item ("Hung", new Vector2 (3, 4)).transform.SetParent (c.transform);
+				spots.Add (Play.Sprite (Play.Obj ("Preview", new Vector2 (3 * i, 4), spot.transform)));
+				spots[i].color = new Color (1, 1, 1, 0);
+			}
+			poster.places = spots;
+		});
+		Sprite hung = spots[1].sprite;
+		Hold (new Vector2 (-3, 0));
+		Assert.Same (photo.sprite, spots[0].sprite);
+		Assert.Equal (new Color (1, 1, 1, 0.4f), spots[0].color);
+		Assert.Same (hung, spots[1].sprite);
+		Assert.Equal (0f, spots[1].color.a);
+		EngineHost.SetPointer (new Vector2 (-3, 0), false); EngineHost.Step ();
+		Assert.Equal (0f, spots[0].color.a);
+	}
 }
