@@ -17,14 +17,15 @@ public class CompetitionTests
 		}).ToList ();
 	}
 
-	static PickController Prefab (string name, TagName[] targets, params string[] parts)
+	static PickController Prefab (string name)
 	{
-		PickController pc = Play.Item (name, Vector2.zero, targets);
+		PickController pc = Play.Item (name, Vector2.zero);
 		pc.gameObject.AddComponent<PolygonCollider2D> ();
-		foreach (string p in parts) Play.Obj (p, Vector2.zero, pc.transform);
 		EngineHost.MakePrefab (pc.gameObject);
 		return pc;
 	}
+
+	static List<PickController> One (string name) { return new List<PickController> { Prefab (name) }; }
 
 	// A contestant: a character whose timer has run out, with face parts and blinking eyes.
 	static CharController Contestant (string name, float x, CharController.CharacterType type)
@@ -53,18 +54,16 @@ public class CompetitionTests
 			home = Play.Obj ("HomeButtons", Vector2.zero, menu.transform);
 			Play.Obj ("Home", Vector2.zero, home.transform).AddComponent<MenuButton> ().buttonType = MenuButton.ButtonType.GoHome;
 			heart = Play.Obj ("HeartBar", Vector2.zero, menu.transform).AddComponent<HeartBar> ().gameObject.AddComponent<Button> ();
-			GameObject emotions = Play.Obj ("Emotions", Vector2.zero);
-			EmotionManager em = emotions.AddComponent<EmotionManager> ();
+			EmotionManager em = Play.Obj ("Emotions", Vector2.zero).AddComponent<EmotionManager> ();
 			em.enabled = false;
 			em.maleSound = em.femaleSound = Enumerable.Repeat (new EmotionManager.EmotionSound { Adult = EngineHost.MakeClip ("add", 1), Teen = EngineHost.MakeClip ("remove", 1), Kid = EngineHost.MakeClip ("drop", 1) }, 6).ToList ();
 			Transform nav = Play.Obj ("Navigator", Vector2.zero).transform;
 			Play.Obj ("Screens", Vector2.zero).AddComponent<ScreenManager> ().scenes = new List<Scene> { new Scene { currentScene = Scene.Type.Stage, Navigator = nav } };
 			GameObject stage = Play.Obj ("Stage", Vector2.zero);
-			GameObject bubbles = Play.Obj ("Bubbles", Vector2.zero);
-			bubbles.AddComponent<BubbleManager> ().otherGifts = new List<BubbleManager.Pair> ();
 			WinnerItems wi = stage.AddComponent<WinnerItems> ();
-			wi.bubbleManager = bubbles.GetComponent<BubbleManager> ();
-			PickController holder = Prefab ("FlowerHolder", new TagName[0]);
+			wi.bubbleManager = Play.Obj ("Bubbles", Vector2.zero).AddComponent<BubbleManager> ();
+			wi.bubbleManager.otherGifts = new List<BubbleManager.Pair> ();
+			PickController holder = wi.basePrefab = Prefab ("FlowerHolder");
 			holder.gameObject.AddComponent<SetPolyColl> ();
 			foreach (TagName t in new[] { TagName.Flower, TagName.Leaf, TagName.Bouquet, TagName.Bow })
 			{
@@ -75,18 +74,10 @@ public class CompetitionTests
 				fp.Position = new List<Transform> { Play.Obj ("P0", Vector2.zero, c.transform).transform, Play.Obj ("P1", Vector2.one, c.transform).transform };
 				fp.FlowerStageLimit = 1;
 			}
-			wi.basePrefab = holder;
-			wi.flowers = new List<PickController> { Prefab ("Rose", new TagName[0]) };
-			wi.leafs = new List<PickController> { Prefab ("Leaf", new TagName[0]) };
-			PickController wrap = Prefab ("Wrap", new TagName[0]);
-			Play.Cont ("WrapSlot", Vector2.zero, TagName.Flower, wrap.transform).gameObject.AddComponent<Bouquet> ();
-			wi.bouquets = new List<PickController> { wrap };
-			wi.bows = new List<PickController> { Prefab ("Bow", new TagName[0]) };
-			wi.crowns = new List<PickController> { Prefab ("Crown", new TagName[0]) };
-			PickController cup = Prefab ("Cup", new TagName[0]);
-			cup.gameObject.AddComponent<ScaleAcceptedObject> ().containers = new List<ScaleAcceptedObject.Settings> { new ScaleAcceptedObject.Settings { tagname = TagName.CharHandR, scale = new Vector3 (0.5f, 0.5f, 1) } };
-			wi.cups = new List<PickController> { cup };
-			wi.bannerMale = Prefab ("BannerMale", new TagName[0]); wi.bannerFemale = Prefab ("BannerFemale", new TagName[0]);
+			wi.flowers = One ("Rose"); wi.leafs = One ("Leaf"); wi.bows = One ("Bow"); wi.crowns = One ("Crown"); wi.cups = One ("Cup"); wi.bouquets = One ("Wrap");
+			Play.Cont ("WrapSlot", Vector2.zero, TagName.Flower, wi.bouquets[0].transform).gameObject.AddComponent<Bouquet> ();
+			wi.cups[0].gameObject.AddComponent<ScaleAcceptedObject> ().containers = new List<ScaleAcceptedObject.Settings> { new ScaleAcceptedObject.Settings { tagname = TagName.CharHandR, scale = new Vector3 (0.5f, 0.5f, 1) } };
+			wi.bannerMale = Prefab ("BannerMale"); wi.bannerFemale = Prefab ("BannerFemale");
 
 			comp = stage.AddComponent<Competition> ();
 			comp.BasesContainer = Play.Obj ("BasesContainer", Vector2.zero, stage.transform).transform;
@@ -99,14 +90,11 @@ public class CompetitionTests
 			comp.CeilingLights = Play.Obj ("Ceiling", Vector2.zero, stage.transform).transform;
 			Three<Transform> ("Light", 6, comp.CeilingLights, false);
 			comp.BaseLights = Three<Transform> ("BaseLight", 0, stage.transform, false).Select (t => t.gameObject).ToList ();
-			comp.Darkness = Play.Obj ("Darkness", Vector2.zero, stage.transform);
-			comp.Darkness.SetActive (false);
+			(comp.Darkness = Play.Obj ("Darkness", Vector2.zero, stage.transform)).SetActive (false);
 			comp.MainCamera = Object.FindObjectOfType<InputManager> ();
 			comp.ArrowsForDisable = new List<GameObject> { Play.Obj ("Arrow", Vector2.zero, stage.transform) };
-			Transform crowd = Play.Obj ("Crowd", new Vector2 (8, -3), stage.transform).transform;
-			chair = Play.Item ("Chair", new Vector2 (8, -3));
-			chair.transform.SetParent (crowd);
-			comp.CleaneCollider = new List<Transform> { crowd };
+			comp.CleaneCollider = new List<Transform> { Play.Obj ("Crowd", new Vector2 (8, -3), stage.transform).transform };
+			(chair = Play.Item ("Chair", new Vector2 (8, -3))).transform.SetParent (comp.CleaneCollider[0]);
 			comp.FloorLeft = Play.Obj ("FloorLeft", new Vector2 (-10, -3)).transform;
 			comp.FloorRight = Play.Obj ("FloorRight", new Vector2 (10, -3)).transform;
 			comp.FloorMiddle = Play.Obj ("FloorMiddle", Vector2.zero);
@@ -138,8 +126,7 @@ public class CompetitionTests
 		Assert.Equal (3f, comp.BasesContainer.GetChild (w).position.y, 3);
 		Assert.True (comp.Monitors.GetChild (w).GetChild (1).gameObject.activeSelf);
 		Assert.StartsWith ("Crown", winner.Hat.container.GetComponentInChildren<PickController> ().name);
-		PickController prizeCup = winner.RightHand.container.GetComponentInChildren<PickController> ();
-		Assert.Equal (new Vector3 (0.5f, 0.5f, 1), prizeCup.transform.localScale);
+		Assert.Equal (new Vector3 (0.5f, 0.5f, 1), winner.RightHand.container.GetComponentInChildren<PickController> ().transform.localScale);
 		Assert.StartsWith (w == 0 ? "BannerMale" : "BannerFemale", winner.Shoulder.container.GetComponentInChildren<PickController> ().name);
 		PickController bunch = winner.LeftHand.container.transform.GetChild (0).GetComponent<PickController> ();
 		Assert.StartsWith ("FlowerHolder", bunch.name);
