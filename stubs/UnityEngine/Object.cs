@@ -151,24 +151,16 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T> (bool includeInactive)
 		{
 			List<T> list = new List<T> ();
-			Collect (this, includeInactive, list);
+			Collect (this, includeInactive, list, true);
 			return list.ToArray ();
 		}
-		static void Collect<T> (GameObject go, bool includeInactive, List<T> list)
+		// Without includeInactive, children switched off (and what is under them) are skipped;
+		// the object searched is always searched, as the scripts rely on.
+		static void Collect<T> (GameObject go, bool includeInactive, List<T> list, bool root)
 		{
-			if (!includeInactive && !go.activeInHierarchy && !ActiveInAsset (go)) return;
+			if (!includeInactive && !root && !go.activeSelfValue) return;
 			list.AddRange (go.GetComponents<T> ());
-			foreach (Transform child in go.transform.children) Collect (child.gameObject, includeInactive, list);
-		}
-		// Active within a prefab asset: active itself and up to the asset's root.
-		static bool ActiveInAsset (GameObject go)
-		{
-			for (Transform t = go.transform; t != null; t = t.parent)
-			{
-				if (!t.gameObject.activeSelfValue) return false;
-				if (t.gameObject.isAsset) return true;
-			}
-			return false;
+			foreach (Transform child in go.transform.children) Collect (child.gameObject, includeInactive, list, false);
 		}
 		public T GetComponentInParent<T> ()
 		{
