@@ -150,7 +150,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static readonly List<string> messages = new List<string> ();
+		internal static readonly List<string> messages = new List<string> ();
 		public static void Log (object message) { messages.Add (message == null ? "Null" : message.ToString ()); }
 		public static void LogWarning (object message) { Log (message); }
 		public static void LogError (object message) { Log (message); }
@@ -218,7 +218,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static int unloadCount { get; private set; }
+		internal static int unloadCount { get; private set; }
 		public static void UnloadUnusedAssets () { unloadCount++; }
 	}
 

@@ -87,7 +87,7 @@ namespace UnityEngine
 	// No pixels: ReadPixels and Apply only record that they ran.
 	public class Texture2D : Texture
 	{
-		public bool pixelsRead { get; private set; }
+		internal bool pixelsRead { get; private set; }
 		public bool applied { get; private set; }
 		public bool isReadable { get; private set; } = true;
 
