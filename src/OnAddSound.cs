@@ -26,7 +26,7 @@ namespace Zalmera {
 
 		void HandleWasAccepted(Container cont) {
 			foreach(TagName tagname in tagnames) {
-				if (tagnames.Contains (cont.tagName) && null != acceptSound) {
+				if (tagname == cont.tagName && null != acceptSound) {
 					SoundManager.Instance.Play (SoundManager.SoundType.Effect, acceptSound.name, 1.0f, false, false, true, 0.0f, null, false);
 				}
 			}
@@ -34,7 +34,7 @@ namespace Zalmera {
 
 		void HandleWasRemoved(Container cont) {
 			foreach(TagName tagname in tagnames) {
-				if (tagnames.Contains (cont.tagName) && null != removeSound) {
+				if (tagname == cont.tagName && null != removeSound) {
 					SoundManager.Instance.Play (SoundManager.SoundType.Effect, removeSound.name, 1.0f, false, false, true, 0.0f, null, false);
 				}
 			}

@@ -34,7 +34,7 @@ namespace Zalmera
 		[HideInInspector] public float PolyCollBasePoint;
 		[HideInInspector] public Vector4 spritesBound;
 
-		public SpriteRenderer MainSprite { get { return GetComponent<SpriteRenderer>() ?? GetComponentInChildren<SpriteRenderer>(true); } }
+		public SpriteRenderer MainSprite { get { SpriteRenderer r = GetComponent<SpriteRenderer>(); return r != null ? r : GetComponentInChildren<SpriteRenderer>(true); } }
 		public PolygonCollider2D PolyColliderObj { get { return GetComponent<PolygonCollider2D>(); } }
 		public Rigidbody2D RigidbodyObj { get { return GetComponent<Rigidbody2D>(); } }
 		public BoxCollider2D BoxColliderObj { get { return GetComponent<BoxCollider2D>(); } }
@@ -64,15 +64,16 @@ namespace Zalmera
 
 		/// <summary>
 		/// Pressed: a held item is taken out of its container and drawn on the drag layer.
-		/// A disableMove item only reports the press.
+		/// A disableMove item only reports the press, as does one that its container's removal
+		/// blocks (a card in a reader).
 		/// </summary>
 		public void MouseDown ()
 		{
+			Container container = !disableMove && transform.parent != null ? transform.parent.GetComponent<Container>() : null;
+			if (container != null) container.Remove(this);
 			dragging = !disableMove;
 			if (dragging)
 			{
-				Container container = transform.parent != null ? transform.parent.GetComponent<Container>() : null;
-				if (container != null) container.Remove(this);
 				transform.parent = null;
 				RigidbodyObj.isKinematic = true;
 				RigidbodyObj.velocity = Vector2.zero;
@@ -93,7 +94,7 @@ namespace Zalmera
 			}
 			if (OnMouseDrag != null) OnMouseDrag();
 			if (!dragging) return;
-			overContainer = ContainerUnderPointer();
+			overContainer = ContainerUnderPointer(false);
 			if (overContainer != null) { if (OnMouseDragCollHit != null) OnMouseDragCollHit(overContainer); }
 			else if (OnMouseDragNoCollHit != null) OnMouseDragNoCollHit();
 		}
@@ -108,20 +109,27 @@ namespace Zalmera
 				dragging = false;
 				// Let go it falls; a container that takes it makes it kinematic again.
 				RigidbodyObj.isKinematic = false;
-				Container container = ContainerUnderPointer();
+				Container container = ContainerUnderPointer(true);
 				if (container != null) container.Receive(this);
 			}
 			if (OnMouseUp != null) OnMouseUp();
 		}
 
-		Container ContainerUnderPointer ()
+		/// <summary>
+		/// The container under the pointer, not inside this item: one whose tag is a target first;
+		/// with targetsOnly false (hovering) any other one after that.
+		/// </summary>
+		Container ContainerUnderPointer (bool targetsOnly)
 		{
+			Container other = null;
 			foreach (RaycastHit2D hit in Physics2D.RaycastAll(InputManager.Instance.GetMousePosition, Vector2.down, 0f, LayerMask.GetMask("L_INTERACT")))
 			{
 				Container c = hit.collider.GetComponent<Container>();
-				if (c != null && !c.transform.IsChildOf(transform) && targetContainers.Contains(c.tagName)) return c;
+				if (c == null || c.transform.IsChildOf(transform)) continue;
+				if (targetContainers.Contains(c.tagName)) return c;
+				if (other == null) other = c;
 			}
-			return null;
+			return targetsOnly ? null : other;
 		}
 
 		void OnCollisionEnter2D (Collision2D collision)

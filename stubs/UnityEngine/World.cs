@@ -163,6 +163,7 @@ namespace UnityEngine
 			}
 		}
 
+		// As in the engine, a due Invoke runs even while its object is switched off.
 		static void RunInvokes ()
 		{
 			foreach (MonoBehaviour b in Behaviours ())
@@ -170,7 +171,7 @@ namespace UnityEngine
 				{
 					if (b.destroyed || inv.time > Time.time + 1e-4f || !b.invokes.Contains (inv)) continue;
 					if (inv.repeat >= 0f) inv.time += Mathf.Max (inv.repeat, 1e-4f); else b.invokes.Remove (inv);
-					if (b.gameObject.activeInHierarchy) Messages.Call (b, inv.method);
+					Messages.Call (b, inv.method);
 				}
 		}
 

@@ -314,10 +314,11 @@ public class DragDropTests
 			OnAddSound sound = bell.gameObject.AddComponent<OnAddSound> ();
 			sound.acceptSound = EngineHost.MakeClip ("ding", 1f);
 			sound.removeSound = EngineHost.MakeClip ("remove", 1f);
-			sound.tagnames.Add (TagName.Flower);
+			sound.tagnames.AddRange (new[] { TagName.Flower, TagName.Bow });
 		});
 		Play.Drag (new Vector2 (-3, 0), new Vector2 (3, 0));
-		Assert.True (Play.Playing ("ding") && !Play.Playing ("remove"));
+		Assert.Single (Object.FindObjectsOfType<AudioSource> (), s => s.clip != null && s.clip.name == "ding" && s.isPlaying);
+		Assert.False (Play.Playing ("remove"));
 		Play.Run (0.6f);
 		Play.Drag (new Vector2 (3, 0), new Vector2 (6, 0));
 		Assert.True (Play.Playing ("remove") && !Play.Playing ("ding"));

@@ -42,7 +42,7 @@ public class GardenKitchenTests
 			GameObject spawner = Play.Obj ("SeedSpawner", new Vector2 (-3, -3));
 			spawner.AddComponent<ObjectSpawner> ().prefabToSpawn = new PickController[0];
 			spawner.AddComponent<SeedSpawnerPlantList> ().plantContainer = new List<Container> { pot.GetComponentInChildren<Container> () };
-			PickController packet = Play.Item ("Packet", new Vector2 (-3, 0), TagName.Seed);
+			PickController packet = Play.Item ("Packet", new Vector2 (-3, 0));
 			packet.transform.SetParent (spawner.transform);
 			packet.gameObject.AddComponent<Animator> ();
 			seed = packet.gameObject.AddComponent<Seed> ();
@@ -221,7 +221,7 @@ public class GardenKitchenTests
 			mouth.DoNotAcceptAnything = true;
 			mouth.gameObject.AddComponent<Animator> ();
 			mouth.gameObject.AddComponent<FoodEater> ();
-			PickController pc = Play.Item ("Cake", new Vector2 (-3, 0), TagName.CharMouth);
+			PickController pc = Play.Item ("Cake", new Vector2 (-3, 0));
 			food = pc.gameObject.AddComponent<FoodItem> ();
 			food.targetSprite = Play.Sprite (Play.Obj ("Slice", new Vector2 (-3, 0), pc.transform)).transform;
 			food.spriteStages = new[] { EngineHost.MakeSprite ("bitten", 1, 1), EngineHost.MakeSprite ("crumbs", 1, 1) };
@@ -272,7 +272,7 @@ public class GardenKitchenTests
 		Play.Level (() =>
 		{
 			Play.Cont ("Jug", new Vector2 (3, 0), TagName.CharHandR).DoNotAcceptAnything = true;
-			PickController pc = Play.Item ("Glass", new Vector2 (-3, 0), TagName.CharHandR);
+			PickController pc = Play.Item ("Glass", new Vector2 (-3, 0));
 			pc.gameObject.AddComponent<Animator> ();
 			Play.Obj ("Splash", new Vector2 (-3, 0), pc.transform).AddComponent<ParticleSystem> ();
 			glass = pc.gameObject.AddComponent<FillGlass> ();

@@ -49,7 +49,7 @@ public class ItemTests
 	{
 		Play.Level (() =>
 		{
-			PickController phone = Play.Item ("Phone", new Vector2 (4, 0), TagName.Face, TagName.CharHat);
+			PickController phone = Play.Item ("Phone", new Vector2 (4, 0));
 			phone.gameObject.AddComponent<Phone> ().sound = EngineHost.MakeClip ("loop", 1f);
 			Play.Cont ("Face", Vector2.zero, TagName.Face);
 			Play.Cont ("Hat", new Vector2 (0, 2), TagName.CharHat);
@@ -91,12 +91,13 @@ public class ItemTests
 		Play.Run (0.6f);
 		Assert.False (cc.acceptText.gameObject.activeSelf);
 		cc.EnableMove ();
-		Hold (Vector2.zero); Hold (new Vector2 (2, 2));
+		Play.Tap (Vector2.zero);
 		Assert.Equal ("Remove", anim.currentState);
-		Assert.Equal (Vector3.zero, card.transform.position);
+		Assert.True (card.transform.position == Vector3.zero && card.transform.parent != null);
 		cc.EnableMove ();
-		Hold (new Vector2 (2, 3));
-		Near (new Vector3 (2, 3, 0), card.transform.position);
+		Assert.Null (card.transform.parent);
+		Hold (Vector2.zero); Hold (new Vector2 (2, 3));
+		Assert.InRange (Vector3.Distance (new Vector3 (2, 3, 0), card.transform.position), 0f, 0.01f);
 		Assert.Equal ("Default", anim.currentState);
 	}
 

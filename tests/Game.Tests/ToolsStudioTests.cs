@@ -171,7 +171,7 @@ public class ToolsStudioTests
 			girl = Girl (new Vector2 (4, -1.3f));
 			braidRoller = Play.Item ("BraidRoller", new Vector2 (3.6f, -0.1f));
 			braidRoller.transform.SetParent (girl.BraidFront.container.transform);
-			Tool ("Roller", new Vector2 (-3, 0), out roller).targetContainers.Add (TagName.CharHair);
+			Tool ("Roller", new Vector2 (-3, 0), out roller);
 			roller.hair = EngineHost.MakeSprite ("hair with roller", 1, 1);
 			roller.hairRoller = EngineHost.MakeSprite ("roller on hair", 1, 1);
 		});
@@ -233,7 +233,6 @@ public class ToolsStudioTests
 			Play.Cont ("Powder", new Vector2 (3, 0), TagName.Powder);
 			Play.Cont ("Face", new Vector2 (0, 3), TagName.Face);
 			PickController pc = Tool ("Brush", new Vector2 (-3, 0), out brush);
-			pc.targetContainers.AddRange (new[] { TagName.Powder, TagName.Face });
 			anim = pc.gameObject.AddComponent<Animator> ();
 			anim.enabled = false;
 			brush.MoveBrushInUse = true;
@@ -252,8 +251,9 @@ public class ToolsStudioTests
 		Assert.False (anim.enabled);
 		Hold (new Vector2 (0, 3), 0.6f);
 		Assert.True (anim.enabled);
-		Play.Drag (new Vector2 (0, 3), new Vector2 (-3, -3), 1);
+		EngineHost.SetPointer (new Vector2 (0, 3), false); EngineHost.Step ();
 		Assert.False (anim.enabled);
+		Assert.Null (brush.transform.parent);
 	}
 
 	[Fact]
@@ -268,7 +268,7 @@ public class ToolsStudioTests
 			sticker.transform.SetParent (Play.Cont ("Cheek", new Vector2 (6, 2), TagName.Sticker, girl.transform).transform);
 			mouth = girl.Mouth.container.GetComponent<SpriteRenderer> ();
 			eyes = Play.Sprite (Play.Cont ("Eyes", new Vector2 (4, 1.5f), TagName.EyeMakeup, girl.transform, 0.2f).gameObject);
-			Tool ("Boom", new Vector2 (-3, 0), out boom).targetContainers.Add (TagName.Face);
+			Tool ("Boom", new Vector2 (-3, 0), out boom);
 			boom.destroyEffect = EngineHost.MakePrefab (Play.Obj ("Stars", Vector2.zero)).AddComponent<ParticleSystem> ();
 		});
 		Play.Drag (new Vector2 (-3, 0), new Vector2 (2, 1));
@@ -290,7 +290,7 @@ public class ToolsStudioTests
 			area.gameObject.AddComponent<PhotoArea> ();
 			Girl (new Vector2 (4, 0)).transform.SetParent (area.transform);
 			Play.Cont ("Face", new Vector2 (0, 4), TagName.Face);
-			Tool ("Camera", new Vector2 (-3, 0), out cam).targetContainers.AddRange (new[] { TagName.StandingArea, TagName.Face });
+			Tool ("Camera", new Vector2 (-3, 0), out cam);
 			cam.flash = Play.Obj ("Flash", new Vector2 (-3, 0), cam.transform).AddComponent<ParticleSystem> ();
 			cam.flashSound = EngineHost.MakeClip ("ding", 1f);
 			cam.TargetCamera = Play.Obj ("PhotoCamera", Vector2.zero).AddComponent<Camera> ();
@@ -303,6 +303,9 @@ public class ToolsStudioTests
 			Play.Sprite (Play.Obj ("Folded", Vector2.zero, poster.transform));
 			poster.AddComponent<PickController> ().gameObject.AddComponent<ShowPosterPlaces> ();
 			shot.PosterPrefab = poster;
+			poster.GetComponent<PickController> ().targetContainers.Add (TagName.Bow);
+			Play.Cont ("Shredder", new Vector2 (-6, 3), TagName.Bow).destroyObj = true;
+			Play.Floor (-5);
 		});
 		Play.Run (0.2f);
 		Assert.False (cam.TargetCamera.gameObject.activeSelf);
@@ -323,8 +326,13 @@ public class ToolsStudioTests
 		Assert.False (cam.TargetCamera.gameObject.activeSelf);
 		Assert.Equal (1f, cam.transform.localScale.x);
 		Assert.Single (shot.posters);
-		for (int i = 0; i < 9; i++) shot.posters.Add (poster);
-		Hold (new Vector2 (3, -1), 1.5f);
+		EngineHost.SetPointer (new Vector2 (0.3f, 4), false); EngineHost.Step ();
+		Play.Drag (new Vector2 (24.56f, 8.254f), new Vector2 (-6, 3));
+		Play.Run (1f);
+		Assert.True (poster == null && cam.transform.parent == null && !shot.gameObject.activeSelf);
+		Assert.Empty (shot.posters);
+		for (int i = 0; i < 10; i++) shot.posters.Add (studio.gameObject);
+		Hold (new Vector2 (0.3f, -4.4f)); Hold (new Vector2 (3, -1), 1.5f);
 		Assert.Equal (10, shot.posters.Count);
 		Hold (new Vector2 (-3, -3), 1.2f);
 		Assert.False (cam.onCooldown);
