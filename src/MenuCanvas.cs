@@ -54,6 +54,12 @@ namespace Zalmera
 			item.transform.localPosition = new Vector3 (0, offset, 0);
 			item.SetActive (false);
 			layout.layoutItems.Add (item);
+			// The player takes a filed character out again through its entry's button.
+			if (visibility != null) {
+				GameObject entry = new GameObject (item.name);
+				entry.transform.SetParent (layout.transform, false);
+				entry.AddComponent<Button> ().onClick.AddListener (visibility.Show);
+			}
 		}
 
 		// The canvas is in screen space: a layout covers its RectTransform's box in pixels.
@@ -73,7 +79,13 @@ namespace Zalmera
 
 		public void RemoveFromLayout (GameObject item, MenuLayout.LayoutType type)
 		{
-			GetLayout (type).layoutItems.Remove (item);
+			MenuLayout layout = GetLayout (type);
+			layout.layoutItems.Remove (item);
+			foreach (Transform child in layout.transform) {
+				if (child.name == item.name && child.GetComponent<Button> () != null) {
+					Destroy (child.gameObject);
+				}
+			}
 			Visibiliti visibility = VisibilityOf (item);
 			if (visibility != null) {
 				visibility.isVisible = true;

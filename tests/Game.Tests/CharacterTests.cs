@@ -124,17 +124,20 @@ public class CharacterTests
 			kid.transform.SetParent (bed.transform);
 		});
 		MenuLayout strip = MenuCanvas.Instance.GetLayout (MenuLayout.LayoutType.CharactersLayout);
+		Func<UnityEngine.UI.Button> entry = () => Array.Find (strip.GetComponentsInChildren<UnityEngine.UI.Button> (true), b => b.name == "Kid");
 		Assert.False (kid.gameObject.activeSelf);
 		Assert.Contains (kid.gameObject, strip.layoutItems);
 		Assert.Same (bed.transform, kid.visibilityObject.transform.parent);
 		Assert.False (kid.visibilityObject.isVisible);
 		MenuCanvas.Instance.PressedCharacters ();
 		Assert.True (MenuCanvas.Instance.IsAnyLayoutVisible ());
-		kid.visibilityObject.Show ();
+		entry ().onClick.Invoke ();
+		EngineHost.Step ();
 		Assert.True (kid.gameObject.activeInHierarchy && kid.visibilityObject.isVisible);
 		Assert.Same (bed.transform, kid.transform.parent);
 		Assert.Equal (CharController.StanceTypes.SLEEPING, kid.CurrentStance);
 		Assert.Empty (strip.layoutItems);
+		Assert.Null (entry ());
 		bool? shown = null;
 		kid.visibilityObject.OnVisibility += v => shown = v;
 		Play.Drag (new Vector2 (3, -2.5f), new Vector2 (-2, -4.5f));
@@ -142,8 +145,10 @@ public class CharacterTests
 		Assert.False (kid.gameObject.activeSelf);
 		Assert.Contains (kid.gameObject, strip.layoutItems);
 		kid.GetComponent<MenuLockItem> ().locked = true;
-		kid.visibilityObject.Show ();
+		entry ().onClick.Invoke ();
+		EngineHost.Step ();
 		Assert.False (kid.gameObject.activeSelf);
+		Assert.NotNull (entry ());
 	}
 
 	[Fact]

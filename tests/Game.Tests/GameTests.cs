@@ -103,6 +103,25 @@ public class GameTests
 	}
 
 	[Fact]
+	public void M01_SceneButtonInTheMainMenuLeadsToItsScene ()
+	{
+		ButtonGoToScene button = null;
+		Play.Level (() =>
+		{
+			Screens (Scene.Type.Studio);
+			(button = Play.Obj ("To studio", Vector2.zero).AddComponent<ButtonGoToScene> ()).scene = Scene.Type.Studio;
+		});
+		EngineHost.Step ();
+		Assert.Equal (Scene.Type.MainMenu, screens.SelectedScene);
+		List<Scene.Type> loaded = new List<Scene.Type> ();
+		EventsManager.Instance.OnLoadScene += t => loaded.Add (t);
+		button.GoToScene ();
+		EngineHost.Step ();
+		Assert.Equal (new[] { Scene.Type.Studio }, loaded);
+		Assert.Equal (40f, Camera.main.transform.position.x);
+	}
+
+	[Fact]
 	public void M02_HeartsAppearOnTimerAndTapsFillGiftbar ()
 	{
 		List<HeartItem> hearts = new List<HeartItem> ();
