@@ -79,7 +79,7 @@ namespace Zalmera
 
 			// Hierarchy order sets each pick's index. That index is the one ChangeFace receives
 			// and the one used for faces[i] and mouths[i].
-			foreach (PickController item in GetComponentsInChildren<PickController>()) {
+			foreach (PickController item in GetComponentsInChildren<PickController>(true)) {
 				this.emotionPickController.Add(item);
 			}
 

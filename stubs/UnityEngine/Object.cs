@@ -151,16 +151,25 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T> (bool includeInactive)
 		{
 			List<T> list = new List<T> ();
-			Collect (this, includeInactive, list, true);
+			Collect (this, includeInactive, list);
 			return list.ToArray ();
 		}
-		// Without includeInactive, children switched off (and what is under them) are skipped;
-		// the object searched is always searched, as the scripts rely on.
-		static void Collect<T> (GameObject go, bool includeInactive, List<T> list, bool root)
+		// Without includeInactive, only objects active in the hierarchy (or, inside a prefab
+		// asset, active up to the asset's root) are searched, the object asked included.
+		static void Collect<T> (GameObject go, bool includeInactive, List<T> list)
 		{
-			if (!includeInactive && !root && !go.activeSelfValue) return;
+			if (!includeInactive && !go.activeInHierarchy && !ActiveInAsset (go)) return;
 			list.AddRange (go.GetComponents<T> ());
-			foreach (Transform child in go.transform.children) Collect (child.gameObject, includeInactive, list, false);
+			foreach (Transform child in go.transform.children) Collect (child.gameObject, includeInactive, list);
+		}
+		static bool ActiveInAsset (GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				if (!t.gameObject.activeSelfValue) return false;
+				if (t.gameObject.isAsset) return true;
+			}
+			return false;
 		}
 		public T GetComponentInParent<T> ()
 		{
