@@ -321,7 +321,8 @@ public class DragDropTests
 		Assert.False (Play.Playing ("remove"));
 		Play.Run (0.6f);
 		Play.Drag (new Vector2 (3, 0), new Vector2 (6, 0));
-		Assert.True (Play.Playing ("remove") && !Play.Playing ("ding"));
+		Assert.Single (Object.FindObjectsOfType<AudioSource> (), s => s.clip != null && s.clip.name == "remove" && s.isPlaying);
+		Assert.False (Play.Playing ("ding"));
 		Play.Run (0.6f);
 		Play.Drag (new Vector2 (6, 0), new Vector2 (3, 0));
 		Assert.True (Play.Playing ("ding") && !Play.Playing ("remove"));
