@@ -150,7 +150,7 @@ namespace Zalmera
 			int indexInArray = positionInArray;
 
 			SoundManager.Instance.Play(SoundManager.SoundType.Effect, "selected_prize", 1f, false, false, true);
-			GameObject gift = (GameObject)Instantiate(otherGifts[0].obj, pos.position, Quaternion.identity);
+			GameObject gift = (GameObject)Instantiate(otherGifts[indexInArray].obj, pos.position, Quaternion.identity);
 
 			pushup(gift, pos);
 

@@ -66,8 +66,11 @@ namespace Zalmera
 			cam.enabled = false;
 			cam.targetTexture = null;
 			
-			// Convert reads from RenderTexture.active, which it sets to this texture.
+			// Convert reads from RenderTexture.active, which it sets to this texture; the texture
+			// is freed once copied.
 			Texture2D photo = Convert(texture);
+			RenderTexture.active = null;
+			Destroy(texture);
 			
 								
 			GameObject Poster = Instantiate(PosterPrefab,Vector3.zero,Quaternion.Euler(0,0,0)) as GameObject;

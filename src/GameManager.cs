@@ -134,8 +134,8 @@ namespace Zalmera
 
 		/// <summary>
 		/// Counts active hearts and skips null entries. Below 7 active, it shows one inactive
-		/// heart. With one or two candidates, no shuffle happens and the first in list order is
-		/// always shown.
+		/// heart, if any. With one or two candidates, no shuffle happens and the first in list
+		/// order is always shown.
 		/// </summary>
 		public void GenerateHearts()
 		{
@@ -151,7 +151,7 @@ namespace Zalmera
 					}
 				}
 			}
-			if (active < 7)
+			if (active < 7 && validHeart.Count > 0)
 			{
 				if (validHeart.Count > 2){
 					Shuffle(validHeart);

@@ -215,7 +215,7 @@ namespace Zalmera
 			while (Time.time < EndTime)
 			{	
 				// The fraction runs 0 to 1 over the second; after 0.25s it is 0.25.
-				transform.position = Vector3.Slerp (StartPos, EndPos, 1.0f - (EndTime - Time.time));
+				transform.position = Vector3.Lerp (StartPos, EndPos, 1.0f - (EndTime - Time.time));
 				yield return null;
 			}
 			// Snaps to the exact end, since the last frame can stop short of 1.

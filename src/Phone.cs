@@ -28,7 +28,7 @@ namespace Zalmera {
 			if(cont.tagName == TagName.Face) {
 				// This keeps the sound from restarting each frame on the same face. EndCall clears
 				// lastCont, so returning to that face later rings again.
-				if(!isPlaying && lastCont != cont) {
+				if(!isPlaying && lastCont != cont && null != soundController) {
 					lastCont = cont;
 					isPlaying = true;
 					soundController.Play();

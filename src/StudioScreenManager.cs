@@ -44,6 +44,7 @@ namespace Zalmera
 			if (CurrentBackground >= Background.Count) {
 				CurrentBackground = 0;				
 			}
+			if (null == PhotoCamera) return;
 			PhotoCamera.GetComponent<CameraScreenshot>().PosterFoldedState = PosterFoldedState[CurrentBackground];
 			GetComponentInChildren<SpriteRenderer>().sprite = Background[CurrentBackground];
 			CameraFrame.GetComponentInChildren<SpriteRenderer>().sprite = Frame[CurrentBackground];

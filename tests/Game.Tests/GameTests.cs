@@ -151,6 +151,15 @@ public class GameTests
 	}
 
 	[Fact]
+	public void M02_TimerWithEveryHeartShownShowsNoMore ()
+	{
+		HeartItem heart = null;
+		Play.Level (() => heart = Heart (Vector2.zero));
+		GameManager.Instance.GenerateHearts (); GameManager.Instance.GenerateHearts ();
+		Assert.True (heart.Active);
+	}
+
+	[Fact]
 	public void M03_ChosenPrizeIsUnlockedSavedAndNotOfferedAfterRestart ()
 	{
 		string prefs = Prefs ();
@@ -177,6 +186,11 @@ public class GameTests
 		Assert.Equal (2, picker.objects.Count);
 		Assert.DoesNotContain (picker.objects, p => p.id == id);
 		Assert.Equal (new[] { id }, places.Where (p => p.gameObject.activeSelf).Select (p => places.IndexOf (p) + 1));
+		// A gift from the list shows and unlocks the entry asked for.
+		picker.otherGifts.AddRange (picker.objects);
+		picker.GetOneGift (picker.transform, 1);
+		Assert.Equal (picker.objects[1].obj.name + "(Clone)", picker.transform.GetChild (3).name);
+		Assert.Equal (picker.objects[1].id, GameManager.Instance.UnlockedItemsID[1]);
 	}
 
 	[Fact]

@@ -315,6 +315,7 @@ public class ToolsStudioTests
 		Assert.Equal (-1f, cam.transform.localScale.x);
 		GameObject poster = Assert.Single (shot.posters);
 		Assert.Equal (1, cam.TargetCamera.renderCount);
+		Assert.True (shot.texture == null);
 		Assert.False (cam.TargetCamera.enabled || poster.GetComponent<BoxCollider2D> ().enabled);
 		Texture2D photo = poster.transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite.texture;
 		Assert.True (photo.width == 380 && photo.height == 520 && !photo.isReadable);
@@ -366,6 +367,7 @@ public class ToolsStudioTests
 			Assert.Same (screen.PosterFoldedState[i], shot.PosterFoldedState);
 			Assert.Same (monitor.Background[i], mon.sprite);
 			Play.Tap (Vector2.zero);
+			Play.Tap (new Vector2 (3, 0));
 		}
 	}
 
@@ -421,17 +423,19 @@ public class ToolsStudioTests
 			picture = Play.Sprite (Play.Obj ("Picture", Vector2.zero, go.transform)).transform;
 		});
 		Play.Tap (Vector2.zero);
-		float max = 0f, last = 0f; int swings = 0;
+		float max = 0f, last = 0f, jump = 0f; int swings = 0;
 		for (int i = 0; i < 240; i++)
 		{
 			EngineHost.Step ();
 			float z = picture.localEulerAngles.z > 180f ? picture.localEulerAngles.z - 360f : picture.localEulerAngles.z;
 			max = Mathf.Max (max, Mathf.Abs (z));
 			if (z * last < 0f) swings++;
+			jump = Mathf.Max (jump, Mathf.Abs (z - last));
 			last = z;
 		}
 		Assert.InRange (max, 9.9f, 10.01f);
 		Assert.Equal (8, swings);
+		Assert.InRange (jump, 0f, 1f);
 		Assert.InRange (last, -0.6f, -0.5f);
 	}
 
