@@ -29,11 +29,11 @@ namespace Zalmera
 
 				if(pc.transform.parent.GetComponent<EdgeCollider2D>() != null) {
 					// spritesBound.y acts as the left edge and .x as the right. With limit 3 and
-					// bound (1, -1), x -5 gives a left edge of -6, and x moves to -3 + 1 = -2.
+					// bound (1, -1), x -5 gives a left edge of -6, and x moves to -3 - (-1) = -2.
 					if(pc.transform.localPosition.x + pc.spritesBound.y < -limit ) {
 						// Props at exactly x 0 are never moved.
 						if(pc.transform.transform.localPosition.x != 0) {
-							pc.transform.localPosition += new Vector3(-limit - pc.transform.localPosition.x + pc.spritesBound.x, 0.0f, 0.0f);
+							pc.transform.localPosition += new Vector3(-limit - pc.transform.localPosition.x - pc.spritesBound.y, 0.0f, 0.0f);
 							// If either edge is still outside after the shift, the prop is centred
 							// at x 0 instead.
 							if(pc.transform.localPosition.x + pc.spritesBound.y < -limit || pc.transform.localPosition.x + pc.spritesBound.x > limit){
@@ -45,7 +45,7 @@ namespace Zalmera
 					}
 					if(pc.transform.localPosition.x + pc.spritesBound.x > limit) {
 						if(pc.transform.transform.localPosition.x != 0) {
-							pc.transform.localPosition += new Vector3(limit - pc.transform.localPosition.x + pc.spritesBound.y, 0.0f, 0.0f);
+							pc.transform.localPosition += new Vector3(limit - pc.transform.localPosition.x - pc.spritesBound.x, 0.0f, 0.0f);
 							if(pc.transform.localPosition.x + pc.spritesBound.y < -limit || pc.transform.localPosition.x + pc.spritesBound.x > limit){
 								pc.transform.localPosition = new Vector3(0.0f, pc.transform.localPosition.y, pc.transform.localPosition.z);
 							}

@@ -35,7 +35,7 @@ namespace Zalmera
         void HandleMouseDrag()
         {
             // A zero-length ray only tests for a collider at that point.
-            RaycastHit2D targetHit = Physics2D.Raycast(transform.localPosition + raycast.localPosition, Vector2.down, 0, LayerMask.NameToLayer(layer.ToString()));
+            RaycastHit2D targetHit = Physics2D.Raycast(transform.localPosition + raycast.localPosition, Vector2.down, 0, layer);
 
             //check for distance
             if (foundObject)
@@ -43,7 +43,7 @@ namespace Zalmera
                 //snap to last pos
                 if (Vector3.Distance(snapPosition, transform.position) < 2.0f)
                     transform.position = snapPosition;
-                else StopFill();
+                else { StopFill(); return; }
             }
             if (targetHit.transform != null && targetHit.transform.GetComponent<PickController>() != null)
             {

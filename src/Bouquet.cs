@@ -49,5 +49,10 @@ namespace Zalmera
                 Destroy(gameObject);
             }
         }
+
+        void OnDestroy()
+        {
+            if (null != pc) pc.OnWasAccepted -= HandleWasAccepted;
+        }
     }
 }

@@ -82,16 +82,17 @@ namespace Zalmera
 		}
 
 		/// <summary>
-		/// StopFill runs 1.5 s later, and only once per StartFill because isCalled is cleared here.
+		/// StopFill runs 1.5 s later, and only once per StartFill because StopFill clears isCalled.
 		/// </summary>
 		public void StopFillInvoke(){
 			if(isCalled){
-				isCalled = false;
 				Invoke("StopFill", 1.5f);
 			}
 		}
 
 		private void StopFill(){
+			if(!isCalled) return;
+			isCalled = false;
 			spriteToSnap.localPosition = Vector3.zero;
 			pc.disableMove = false;
 			if(anim != null)

@@ -41,6 +41,7 @@ namespace Zalmera
 				// sprite, not the preview.
 				if(lastCont == null || cont.GetHashCode() != lastCont.GetHashCode())
 				{
+					HandleLastContainer();
 					SpriteRenderer sr = cont.GetComponent<SpriteRenderer>();
 					charHair = sr.sprite;
 					sr.sprite = hair;
@@ -51,7 +52,7 @@ namespace Zalmera
 			} 
 			else if(cont.tagName != TagName.CharHair)
 			{
-				// Hovering another hair container keeps the preview; any other target restores it.
+				// Hovering a hair container that takes no roller keeps the preview; any other target restores it.
 				HandleLastContainer();
 			}	
 		}

@@ -38,7 +38,7 @@ namespace Zalmera
 		}
 
 		private void HandleMouseUp(){
-			if(wateringSoundController.IsPlaying && null != wateringSound){
+			if(null != wateringSound && wateringSoundController.IsPlaying){
 				// Stops 0.11 s later, slightly longer than the 0.1 s drain delay.
 				Invoke("StopSound", 0.11f);
 			}
@@ -94,6 +94,7 @@ namespace Zalmera
 				if(!wasWatering && hit.transform.GetComponent<Container>().GetComponentInParent<Plant>().wateringEnabled){
 					Flip();
 				}
+				pc.OnMouseUp -= FlipBack;
 				pc.OnMouseUp += FlipBack;
 			}
 			else 
@@ -125,7 +126,9 @@ namespace Zalmera
 				AfkAnimation.Stop();
 			}
 			wasWatering = false;
-			wateringSoundController.Stop();
+			if(null != wateringSound){
+				wateringSoundController.Stop();
+			}
 			disableArrow.enabled = true;
 			lastCont = null;
 			wasWatering = false;
@@ -142,7 +145,7 @@ namespace Zalmera
 		/// Each tick drains 0.1 water. At zero it stops the sound and every pending drain.
 		/// </summary>
 		private void DecreaseWaterLevel(){
-			if (!wateringSoundController.IsPlaying){
+			if (null != wateringSound && !wateringSoundController.IsPlaying){
 				wateringSoundController.Play();
 			}
 			if(!InUseAnimation.isPlaying){
@@ -156,7 +159,9 @@ namespace Zalmera
 				waterLevel -= 0.1f;
 				waterLevelSprite.localScale -= new Vector3(0f, 0.0155f, 0f);
 			} else {
-				wateringSoundController.Stop();
+				if(null != wateringSound){
+					wateringSoundController.Stop();
+				}
 				CancelInvoke();
 			}
 		}

@@ -115,6 +115,21 @@ public class GardenKitchenTests
 	}
 
 	[Fact]
+	public void G02_CanWithoutSoundPoursAndFlipsBack ()
+	{
+		WateringCan can = null;
+		Play.Level (() =>
+		{
+			Pot (new Vector2 (3, 0)).wateringEnabled = true;
+			can = Can (new Vector2 (-3, 0), 100); can.wateringSound = null;
+		});
+		Hold (new Vector2 (-3, 0), new Vector2 (2, 0.5f));
+		Play.Run (0.5f);
+		Release (new Vector2 (2, 0.5f));
+		Assert.True (can.waterLevel < 100f && can.disableArrow.enabled);
+	}
+
+	[Fact]
 	public void G03_TapFillsCanPresentUntilTappedAgain ()
 	{
 		WateringCan can = null; PickController tap = null;
@@ -249,11 +264,12 @@ public class GardenKitchenTests
 		Bottle bottle = null;
 		Play.Level (() =>
 		{
+			Play.Obj ("Table", new Vector2 (3, 0)).AddComponent<BoxCollider2D> ();
 			Play.Item ("Glass", new Vector2 (3, 0), TagName.CharHandR);
 			bottle = Play.Item ("Bottle", new Vector2 (-3, 2)).gameObject.AddComponent<Bottle> ();
 			bottle.raycast = Play.Obj ("Neck", new Vector2 (-3, 1), bottle.transform).transform;
 			bottle.sprite = Play.Obj ("Body", new Vector2 (-3, 2), bottle.transform).transform;
-			bottle.angle = 90; bottle.objTagName = TagName.CharHandR;
+			bottle.angle = 90; bottle.objTagName = TagName.CharHandR; bottle.layer = LayerMask.GetMask ("L_PICK");
 		});
 		Hold (new Vector2 (-3, 2), new Vector2 (3, 1.2f));
 		Play.Run (1.1f);

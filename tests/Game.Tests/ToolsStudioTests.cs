@@ -169,6 +169,7 @@ public class ToolsStudioTests
 		Play.Level (() =>
 		{
 			girl = Girl (new Vector2 (4, -1.3f));
+			Play.Character ("Boy", new Vector2 (1, -1.3f));
 			braidRoller = Play.Item ("BraidRoller", new Vector2 (3.6f, -0.1f));
 			braidRoller.transform.SetParent (girl.BraidFront.container.transform);
 			Tool ("Roller", new Vector2 (-3, 0), out roller);
@@ -180,6 +181,8 @@ public class ToolsStudioTests
 		Hold (new Vector2 (-3, 0));
 		Hold (new Vector2 (4, 0));
 		Assert.Same (roller.hair, hair.sprite);
+		Hold (new Vector2 (1, 0));
+		Assert.Same (own, hair.sprite);
 		Hold (new Vector2 (0, 3));
 		Assert.Same (own, hair.sprite);
 		Play.Drag (new Vector2 (0, 3), new Vector2 (4, 0), 1);
