@@ -41,7 +41,7 @@ namespace Zalmera
 
 		IEnumerator StopSound() {
 			yield return new WaitForSeconds(1.7f);
-			soundController.Stop();
+			if( null != sound ) soundController.Stop();
 			yield return null;
 		}
 	}

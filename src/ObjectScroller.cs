@@ -81,6 +81,8 @@ namespace Zalmera {
 			} else if(IsEmpty(objects[loopCheck(activeSet+1)].transform)) {
 				activeSet = loopCheck(activeSet+1);
 				HandleRightButton();
+				// Nothing slid in (loop off, only empty sets ahead): activeSet goes back to the shown set.
+				if(!preventClick) activeSet = objects.IndexOf(current);
 				return;
 			} else {
 				if(null != wheelButton) {
@@ -91,7 +93,7 @@ namespace Zalmera {
 				next = objects[loopCheck(activeSet+1)];
 				// The new set starts one slideDistance to the right of the current one.
 				// Scroll(true) then moves both left by that same distance.
-				next.transform.position = objects[loopCheck(activeSet)].transform.position + new Vector3(slideDistance, 0.0f, 0.0f);
+				next.transform.position = current.transform.position + new Vector3(slideDistance, 0.0f, 0.0f);
 				next.SetActive(true);
 				StartCoroutine(Scroll(true));
 
@@ -114,6 +116,10 @@ namespace Zalmera {
 				if(IsEmpty(objects[loopCheck(activeSet-1)].transform)) {
 					activeSet = loopCheck(activeSet-1);
 					HandleLeftButton();
+					if(!preventClick) {
+						activeSet = objects.IndexOf(current);
+						lastActiveSet = -1;
+					}
 					return;
 				} else {
 					if(null != wheelButton) {
@@ -123,7 +129,7 @@ namespace Zalmera {
 						lastActiveSet = -1;
 					}
 					next = objects[loopCheck(activeSet-1)];
-					next.transform.position = objects[loopCheck(activeSet)].transform.position - new Vector3(slideDistance, 0.0f, 0.0f);
+					next.transform.position = current.transform.position - new Vector3(slideDistance, 0.0f, 0.0f);
 					next.SetActive(true);
 					StartCoroutine(Scroll(false));
 

@@ -84,6 +84,15 @@ namespace Zalmera
         
 		void HandleMouseDown()
 		{
+			GameObject lastSpawnedObj = spawnedObj;
+
+			// nrOfSpawns 0 with a finite stack means the spawner is used up.
+			if (nrOfSpawns == 0 && infiniteStack == false) return;
+
+			if (c != null && c.AcceptMultipleObj == false && c.IsEmpty == false && generateInHand == false) return;
+
+			if (spawnOnlyIfEmpty == true && generateInThis.childCount > 0) return;
+
 			// Cooldown works by unsubscribing from mouse down until StartNewCooldown resubscribes;
 			// the press that starts it still spawns.
 			if (cooldown != 0 && onCooldown == false)
@@ -92,13 +101,6 @@ namespace Zalmera
 				onCooldown = true;
 				StartCoroutine(StartNewCooldown());
 			}
-
-			// nrOfSpawns 0 with a finite stack means the spawner is used up.
-			if (nrOfSpawns == 0 && infiniteStack == false) return;
-
-			if (c != null && c.AcceptMultipleObj == false && c.IsEmpty == false && generateInHand == false) return;
-
-			if (spawnOnlyIfEmpty == true && generateInThis.childCount > 0) return;
 
 			if (generateInHand == true)
 			{
@@ -119,7 +121,8 @@ namespace Zalmera
 			if (objectIndexToGenerated == prefabToSpawn.Length) objectIndexToGenerated = 0;
 
 
-			if (OnObjSpawn != null) OnObjSpawn(spawnedObj);
+			// GeneratePrefab reports the other spawns; an in-hand one is reported here once made.
+			if (generateInHand && spawnedObj != lastSpawnedObj && OnObjSpawn != null) OnObjSpawn(spawnedObj);
 		}
 
 		void ReduceGeneratedCount()

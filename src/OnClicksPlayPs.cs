@@ -34,14 +34,15 @@ namespace Zalmera {
 			clicks ++; // add clicks
 
 			// after the cooldown, reset clicks
-			if(clicks == 0)
+			if(clicks == 1)
 				Invoke("ResetCooldown",cooldown);
 			
 			// Check click counts, to play
-			else if(clicksToPlay == clicks)
+			if(clicksToPlay == clicks)
 			{
 				// Reaching the count resets it first, so the next tap starts a new run at sound[0]
 				// and needs clicksToPlay more taps.
+				CancelInvoke("ResetCooldown");
 				ResetCooldown();
 				particleSystems.ForEach(PlayParticles);
 			}

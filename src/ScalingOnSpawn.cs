@@ -73,6 +73,7 @@ namespace Zalmera
         {
             if (spawnOnEnable)
             {
+                spawnOnEnable = false;
                 StartCoroutine(Scaling(spawner.GetComponentInChildren<SpriteRenderer>().transform, spawner.GetComponent<BoxCollider2D>(), null));
             }
         }

@@ -35,10 +35,11 @@ public class SpawnerToyTests
 	[Fact]
 	public void P01_TapsSpawnPrefabsInTurnWithCooldownUntilUsedUp ()
 	{
-		ObjectSpawner sp = null; Container plate = null;
+		ObjectSpawner sp = null; Container plate = null; int spawns = 0;
 		Play.Level (() =>
 		{
 			sp = Spawner (Btn ("Spawner", At).gameObject, Prefab ("Apple"), Prefab ("Pear"));
+			sp.OnObjSpawn += o => spawns++;
 			plate = Play.Cont ("Plate", new Vector2 (3, 0), TagName.Unknown);
 			plate.AcceptMultipleObj = true;
 			sp.generateInThis = plate.transform; sp.nrOfSpawns = 3; sp.cooldown = 0.2f;
@@ -48,15 +49,17 @@ public class SpawnerToyTests
 		for (int i = 0; i < 3; i++) { Play.Run (0.3f); Play.Tap (At); }
 		Assert.Equal (new[] { "Apple(Clone)", "Pear(Clone)", "Apple(Clone)" }, Names (plate));
 		Assert.Equal (0, sp.nrOfSpawns);
+		Assert.Equal (3, spawns);
 	}
 
 	[Fact]
 	public void P01_InHandSpawnIsDraggedAndLimitFreesOnDestroy ()
 	{
-		ObjectSpawner sp = null; Container bin = null;
+		ObjectSpawner sp = null; Container bin = null; int spawns = 0;
 		Play.Level (() =>
 		{
 			sp = Spawner (Btn ("Spawner", At).gameObject, Prefab ("Cup", TagName.Bow));
+			sp.OnObjSpawn += o => spawns++;
 			sp.generateInHand = true; sp.infiniteStack = true; sp.limit = 1;
 			bin = Play.Cont ("Bin", new Vector2 (3, 0), TagName.Bow);
 			bin.destroyObj = true;
@@ -72,6 +75,7 @@ public class SpawnerToyTests
 		Play.Tap (At);
 		Assert.False (cup);
 		Assert.Single (Object.FindObjectsOfType<PickController> (), p => p.name == "Cup(Clone)");
+		Assert.Equal (2, spawns);
 	}
 
 	[Fact]
@@ -126,6 +130,18 @@ public class SpawnerToyTests
 		Play.Run (0.2f);
 		Assert.Equal (Vector3.one, icon.transform.localScale);
 		Assert.True (box.enabled);
+		GameObject shelf = spawner.transform.parent.gameObject;
+		Play.Tap (At);
+		shelf.SetActive (false);
+		Play.Drag (Vector2.zero, new Vector2 (3, 0));
+		shelf.SetActive (true);
+		Play.Run (0.3f);
+		Assert.True (box.enabled);
+		Play.Tap (At);
+		shelf.SetActive (false);
+		shelf.SetActive (true);
+		Play.Run (0.3f);
+		Assert.False (box.enabled);
 	}
 
 	[Fact]
@@ -167,7 +183,7 @@ public class SpawnerToyTests
 	public void P04_ArrowsSlideNextNonEmptySetAndWrap ()
 	{
 		ObjectScroller s = null;
-		Play.Level (() => s = Scroller (3, 1));
+		Play.Level (() => { s = Scroller (3, 1); s.objects[1].transform.position = Vector3.up; });
 		Assert.False (s.objects[1].activeSelf);
 		Play.Tap (new Vector2 (4, -3));
 		Play.Tap (new Vector2 (4, -3));
@@ -182,6 +198,19 @@ public class SpawnerToyTests
 		Play.Run (0.6f);
 		Assert.Equal (2, s.activeSet);
 		Assert.True (s.objects[2].activeSelf && !s.objects[0].activeSelf);
+	}
+
+	[Fact]
+	public void P04_LoopOffStopsAtEmptyEndSetsKeepingShownOne ()
+	{
+		ObjectScroller s = null;
+		Play.Level (() => { s = Scroller (4, 0, 1, 3); s.loop = false; });
+		Play.Tap (new Vector2 (4, -3));
+		Play.Run (0.6f);
+		Play.Tap (new Vector2 (4, -3));
+		Assert.Equal (2, s.activeSet);
+		Play.Tap (new Vector2 (-4, -3));
+		Assert.Equal (2, s.activeSet);
 	}
 
 	[Fact]
@@ -414,6 +443,10 @@ public class SpawnerToyTests
 		Play.Tap (At);
 		Assert.True (Play.Playing ("drop") && ps.isPlaying);
 		Assert.Equal (0, t.clicks);
+		Play.Tap (At);
+		Play.Run (3.1f);
+		Play.Tap (At);
+		Assert.Equal (1, t.clicks);
 	}
 
 	[Fact]
