@@ -406,6 +406,8 @@ namespace Zalmera
 				if(MenuCanvas.Instance.AddIfOverUI(gameObject,MenuLayout.LayoutType.CharactersLayout,MenuOffset)) 
 				{ 
 					pc.RigidbodyObj.isKinematic = true; 
+					transform.GetChild(0).localScale = new Vector3(1,1,1);
+					transform.localScale = new Vector3(1,1,1);
 					return;
 				}
 				// or a child of it is onover ui
@@ -583,7 +585,7 @@ namespace Zalmera
 
 			if(parentContainer != null) {
 				// Inside a container with any other tag, the current stance is left as it is.
-				if (parentContainer.tagName == TagName.SittingArea && !parentContainer.AcceptMultipleObj &&  parentContainer.GetComponent<Transform>().childCount == 0) {
+				if (parentContainer.tagName == TagName.SittingArea && !parentContainer.AcceptMultipleObj &&  parentContainer.GetComponent<Transform>().childCount == 1) {
 					ChangeStance(StanceTypes.SITTING);
 				}
 				else if(parentContainer.tagName == TagName.SleepingArea) {

@@ -136,8 +136,9 @@ namespace Zalmera
 		{
 			if (true == EveryoneIsReady())
 			{
-				// A subscription is added each time all three are ready. HandleRemovedObject and
-				// StartCompetition each remove one.
+				// Subscribed once however often all three are ready; HandleRemovedObject and
+				// StartCompetition remove it.
+				EventsManager.Instance.OnLoadScene -= HandleLoadSceene;
 				EventsManager.Instance.OnLoadScene += HandleLoadSceene;
 
 				// The method is called by name, so renaming StartCompetition breaks this and the
@@ -818,7 +819,7 @@ namespace Zalmera
 			if (null != band)
 			{
 				bandContainer.Discard(band);
-				bandContainer.Discard(band.GetComponentInChildren< PickController >());
+				bandContainer.Discard(bandContainer.GetComponentInChildren< PickController >());
 			}
 
 			if (null != rightHand)
@@ -841,7 +842,7 @@ namespace Zalmera
 			
 			if (null != character.GetComponentInChildren< Towel >())
 			{
-				character.GetComponentInChildren<Towel>().transform.parent.GetComponent< Container >().Discard(GetComponentInChildren< PickController >());
+				character.GetComponentInChildren<Towel>().transform.parent.GetComponent< Container >().Discard(character.GetComponentInChildren<Towel>().GetComponent<PickController>());
 			}
 
 			PickController crown = winnerItems.Crown();

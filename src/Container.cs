@@ -59,10 +59,7 @@ namespace Zalmera
 		/// Counts every child transform, not only pickable items.
 		/// </summary>
 		public bool         IsEmpty { get { return transform.childCount>0 ? false:true;}}				//True if the container has no children
-		/// <summary>
-		/// Returns true when the collider is enabled, so the getter reads the opposite of its name.
-		/// </summary>
-		public bool         Disabled { get { return _coll.enabled; } set { _coll.enabled = value; } }	//Disable and Enable collider
+		public bool         Disabled { get { return !_coll.enabled; } set { _coll.enabled = !value; } }	//Disable and Enable collider
 
 		//FUNCTIONS//////////////////////////////////////////
 		void Awake()
@@ -137,6 +134,7 @@ namespace Zalmera
 		{
 			    foreach (Transform child in transform)
 				{
+					if (null != child.GetComponent<PickController>())
 					child.GetComponent<PickController>().SetSortingOrderTo(GetComponent<SpriteRenderer>().sortingOrder,
                                                                            GetComponent<SpriteRenderer>().sortingLayerName);
 			    }
@@ -343,6 +341,7 @@ namespace Zalmera
 
         if (destroyObj == true)
         {
+            lastPC = obj.GetComponent<PickController>();
             DestroyRecivedObj();
         }
 

@@ -86,14 +86,14 @@ namespace Zalmera
             // Only removal from a character's container undoes the setup.
             if (null != cont.GetComponentInParent<CharController>())
             {
+                character.GetComponentInChildren<Visibiliti>().OnVisibility -= HandleVisibility;
+                character.GetComponent<PickController>().OnMouseDrag -= HandleCharacterMouseDrag;
+                character.GetComponent<PickController>().OnMouseUp -= HandleCharacterMouseDrag;
+                character.GetComponent<PickController>().OnHitGround -= HandleCharacterHitGround;
                 if (null != sound)
                 {
-                    character.GetComponentInChildren<Visibiliti>().OnVisibility -= HandleVisibility;
-                    character.GetComponent<PickController>().OnMouseDrag -= HandleCharacterMouseDrag;
-                    character.GetComponent<PickController>().OnMouseUp -= HandleCharacterMouseDrag;
-                    character.GetComponent<PickController>().OnHitGround -= HandleCharacterHitGround;
                     soundController.transform.SetParent(transform);
-                    soundController.transform.position = Vector3.zero;
+                    soundController.transform.localPosition = Vector3.zero;
                     soundController.Mute = true;
                 }
 

@@ -15,6 +15,8 @@ namespace Zalmera {
 		void Start () {
 			pc = GetComponent<PickController>();
 			pc.OnWasAccepted += HandleWasAccepted;
+			pc.OnWasRemoved += HandleWasRemoved;
+			pc.OnWasDiscarded += HandleWasRemoved;
 		}
 		
 		void HandleWasAccepted(Container cont) {
@@ -25,6 +27,17 @@ namespace Zalmera {
 				charController.Feet.container.OnReceivedObject += HandleReceivedShoe;
 				charController.OnChangeState += HandleChangeState;
 			}
+		}
+
+		void HandleWasRemoved(Container cont) {
+			if (null != charController) {
+				charController.Feet.container.OnReceivedObject -= HandleReceivedShoe;
+				charController.OnChangeState -= HandleChangeState;
+			}
+		}
+
+		void OnDestroy() {
+			HandleWasRemoved(null);
 		}
 
 		void HandleChangeState(CharController.StanceTypes stance) {

@@ -35,14 +35,16 @@ public class CharacterTests
 	[Fact]
 	public void C02_StanceFollowsTheAreaUnderTheCharacter ()
 	{
-		CharController kid = null; Container chair = null;
+		CharController kid = null, sat = null; Container chair = null;
 		Scene (() =>
 		{
 			kid = Play.Character ("Kid", new Vector2 (-4, -1.5f));
 			kid.LeftHand.sitOffset = new Vector3 (-0.5f, -0.4f); kid.Feet.sitOffset = new Vector3 (0.6f, -1f);
 			chair = Play.Cont ("Chair", new Vector2 (0, -2), TagName.SittingArea);
 			Play.Cont ("Bed", new Vector2 (4, -2), TagName.SleepingArea);
+			(sat = Play.Character ("Sat", new Vector2 (8, -2))).transform.SetParent (Play.Cont ("Seat", new Vector2 (8, -2), TagName.SittingArea).transform);
 		});
+		Assert.Equal (CharController.StanceTypes.SITTING, sat.CurrentStance);
 		Clothing clothes = kid.Outfit.container.GetComponent<Clothing> ();
 		SpriteRenderer outfit = kid.Outfit.container.GetComponent<SpriteRenderer> ();
 		Play.Drag (new Vector2 (-4, -1.5f), new Vector2 (0, -2));
@@ -221,6 +223,10 @@ public class CharacterTests
 		Assert.InRange (pants.transform.position.y - kid.transform.position.y, 1.77f, 1.8f);
 		Play.Drag (new Vector2 (4, 3), kid.Feet.container.transform.position);
 		Assert.Equal (0.3f, pants.transform.position.y - kid.transform.position.y, 3);
+		Play.Drag (pants.transform.position, new Vector2 (-4, 0)); Play.Run (1f);
+		float y = pants.transform.position.y;
+		Play.Drag (kid.transform.position, new Vector2 (-1, 0));
+		Assert.Equal (y, pants.transform.position.y, 3);
 	}
 
 	[Fact]

@@ -40,6 +40,7 @@ public class CompetitionTests
 		e.characterFace = r[0]; e.characterMouth = r[1]; e.CharacterEyes = r[2]; e.CharacterEyeMakeup = r[3];
 		e.LaughingEyes = EngineHost.MakeSprite ("laugh", 1, 1); e.NormalEyes = EngineHost.MakeSprite ("eyes", 1, 1);
 		r[4].gameObject.AddComponent<EyeBlinking> ().closedEyes = r[4];
+		foreach (Container c in new[] { ch.Glasess.container, ch.Neck.container }) Play.Item ("Towel", Vector2.zero).gameObject.AddComponent<Towel> ().transform.SetParent (c.transform, false);
 		return ch;
 	}
 
@@ -126,6 +127,7 @@ public class CompetitionTests
 		Assert.Equal (3f, comp.BasesContainer.GetChild (w).position.y, 3);
 		Assert.True (comp.Monitors.GetChild (w).GetChild (1).gameObject.activeSelf);
 		Assert.StartsWith ("Crown", winner.Hat.container.GetComponentInChildren<PickController> ().name);
+		Assert.Null (winner.GetComponentInChildren<Towel> ());
 		Assert.Equal (new Vector3 (0.5f, 0.5f, 1), winner.RightHand.container.GetComponentInChildren<PickController> ().transform.localScale);
 		Assert.StartsWith (w == 0 ? "BannerMale" : "BannerFemale", winner.Shoulder.container.GetComponentInChildren<PickController> ().name);
 		PickController bunch = winner.LeftHand.container.transform.GetChild (0).GetComponent<PickController> ();

@@ -70,6 +70,7 @@ public class DragDropTests
 			c[4].doNotAcceptThese.Add (neu[4]);
 			c[5].destroyObj = true;
 			c[6].AcceptMultipleObj = true;
+			Play.Sprite (c[6].gameObject); Play.Obj ("Mark", Vector2.zero, c[6].transform);
 		});
 		for (int i = 0; i < 7; i++) Play.Drag (new Vector2 (i * 3, -2), new Vector2 (i * 3, 2));
 		Play.Run (1f);
@@ -81,6 +82,23 @@ public class DragDropTests
 		Assert.True (neu[3].transform.parent == null && neu[4].transform.parent == null && neu[4].transform.position.y < -4f);
 		Assert.True (neu[5] == null);
 		Assert.True (neu[6].transform.parent == c[6].transform && old[6].transform.parent == c[6].transform);
+	}
+
+	[Fact]
+	public void A02_AnimatedDestroyingContainerDestroysEachItemItGets ()
+	{
+		PickController a = null, b = null;
+		Play.Level (() =>
+		{
+			Container bin = Play.Cont ("Bin", new Vector2 (3, 1), TagName.Flower);
+			bin.moveAnimation = bin.destroyObj = bin.AcceptMultipleObj = true;
+			a = Play.Item ("A", new Vector2 (-3, 0), TagName.Flower);
+			b = Play.Item ("B", new Vector2 (-5, 0), TagName.Flower);
+		});
+		Play.Drag (new Vector2 (-3, 0), new Vector2 (3, 1));
+		Play.Drag (new Vector2 (-5, 0), new Vector2 (3, 1));
+		Play.Run (1f);
+		Assert.True (a == null && b == null);
 	}
 
 	[Fact]

@@ -157,7 +157,7 @@ public class ItemTests
 	[Fact]
 	public void I02_InstrumentPlaysOnCharacterAndMutesWhenRemovedOrHidden ()
 	{
-		CharController kid = null; InstrumentManager guitar = null; ParticleSystem ps = null;
+		CharController kid = null; InstrumentManager guitar = null; ParticleSystem ps = null, beat = null;
 		Play.Level (() =>
 		{
 			Play.Menu (); Play.Floor (-3);
@@ -166,10 +166,17 @@ public class ItemTests
 			guitar = Play.Item ("Guitar", new Vector2 (4, -2.5f), TagName.Unknown).gameObject.AddComponent<InstrumentManager> ();
 			guitar.sound = EngineHost.MakeClip ("loop", 1f);
 			ps = Play.Obj ("Notes", new Vector2 (4, -2), guitar.transform).AddComponent<ParticleSystem> ();
+			beat = Play.Obj ("Beat", new Vector2 (-4, -2), Play.Item ("Drum", new Vector2 (-4, -2.5f), TagName.Unknown).transform).AddComponent<ParticleSystem> ();
+			beat.transform.parent.gameObject.AddComponent<InstrumentManager> ();
 		});
 		kid.visibilityObject.Show ();
 		AudioController sound = guitar.soundController;
 		Assert.True (sound.IsPlaying && sound.Mute && !ps.isPlaying);
+		Play.Drag (new Vector2 (-4, -2.5f), new Vector2 (0.1f, -2));
+		Assert.True (beat.isPlaying);
+		Play.Drag (new Vector2 (0.55f, -2), new Vector2 (-4, 0));
+		kid.visibilityObject.Show ();
+		Assert.False (beat.isPlaying);
 		Play.Drag (new Vector2 (4, -2.5f), new Vector2 (0, -2));
 		Assert.Same (kid.Instrument.container.transform, guitar.transform.parent);
 		Assert.True (sound.IsPlaying && !sound.Mute && ps.isPlaying);
