@@ -40,10 +40,10 @@ public class BetweenHands : MonoBehaviour {
             {
                 // Only the midpoint of the two hands is used, so their order does not matter.
                 // Hands at x -1 and 3 put the item at x 1.
-                var charHandTrans = GetComponentInParent<Zalmera.CharController>().LeftHand.container.transform;
-                var charHandLTran = GetComponentInParent<Zalmera.CharController>().RightHand.container.transform;
+                var leftHandTrans = GetComponentInParent<Zalmera.CharController>().LeftHand.container.transform;
+                var rightHandTrans = GetComponentInParent<Zalmera.CharController>().RightHand.container.transform;
 
-                transform.position = new Vector3((charHandTrans.position.x + charHandLTran.position.x)/2,
+                transform.position = new Vector3((leftHandTrans.position.x + rightHandTrans.position.x)/2,
                     transform.position.y,
                     transform.position.z);
 
