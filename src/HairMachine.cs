@@ -261,7 +261,7 @@ namespace Zalmera
 			ButtonRight.gameObject.SetActive (Activate);
 
 			// Hairs is checked here because it may be unassigned.
-			if(Hairs as GameObject)
+			if(Hairs)
 			{
 				Hairs.SetActive (Activate);
 				// Only the current style is switched; the other children keep their state.
@@ -277,13 +277,13 @@ namespace Zalmera
 		/// <summary>
 		/// The machine muffles the bubble loop while it is down and restores it when it goes up.
 		/// </summary>
-		private void SetShampooSound(bool increase)
+		private void SetShampooSound(bool muffle)
 		{
 			foreach (Container cont in HairMachineChair.GetComponentsInChildren<Container>())	
 			{
 				if(cont.tagName == TagName.CharBubbles && cont.GetComponentInChildren<ParticleSystem> ()!= null)
 				{
-					if(increase)
+					if(muffle)
 					{						
 						// 0.03 is a tenth of the normal 0.3.
 						cont.GetComponentInChildren<ParticleSystem> ().GetComponent<PsSouns> ().soundController.Volume = .03f;
