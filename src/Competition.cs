@@ -325,7 +325,7 @@ namespace Zalmera
 				while (floor.childCount > 0)
 				{
 					Transform characterChild = floor.GetChild(0);
-					float refactor = 0;
+					float heightOffset = 0;
 					
 					// Characters get a fixed height offset by type. Other objects use the negated
 					// y offset of their PolygonCollider2D. Anything with neither gets 0.
@@ -334,27 +334,27 @@ namespace Zalmera
 						switch (characterChild.GetComponentInChildren<CharController>(true).CharType)
 						{
 							case CharController.CharacterType.DAD:
-								refactor = 2.4f;
+								heightOffset = 2.4f;
 								break;
 
 							case CharController.CharacterType.MOM:
-								refactor = 2.1f;
+								heightOffset = 2.1f;
 								break;
 
 							case CharController.CharacterType.TEENBOY:
 							case CharController.CharacterType.TEENGIRL:
-								refactor = 1.35f;
+								heightOffset = 1.35f;
 								break;
 
 							case CharController.CharacterType.BOY:
 							case CharController.CharacterType.GIRL:
-								refactor = 2.1f;
+								heightOffset = 2.1f;
 								break;
 						}
 					}
 					else if (null != characterChild.GetComponentInChildren<PolygonCollider2D>())
 					{
-						refactor = characterChild.GetComponentInChildren<PolygonCollider2D>().offset.y * -1;
+						heightOffset = characterChild.GetComponentInChildren<PolygonCollider2D>().offset.y * -1;
 					}
 
 					// The integer range gives 0 or 1, so each object goes to either floor with
@@ -362,15 +362,15 @@ namespace Zalmera
 					if (Random.Range(0, 2) == 0)
 					{
 						characterChild.SetParent(FloorLeft);
-						StartCoroutine(LerpObject(characterChild, new Vector3(Random.Range(-2.0f, 2.71f), Random.Range(-0.5f, 1.0f) + refactor, 0)));
+						StartCoroutine(LerpObject(characterChild, new Vector3(Random.Range(-2.0f, 2.71f), Random.Range(-0.5f, 1.0f) + heightOffset, 0)));
 						// The lerp above has already captured its start position, so it takes over
 						// from the next frame.
-						characterChild.localPosition = new Vector3(Random.Range(-2.0f, 2.71f), Random.Range(-0.5f, 1.0f) + refactor, 0);
+						characterChild.localPosition = new Vector3(Random.Range(-2.0f, 2.71f), Random.Range(-0.5f, 1.0f) + heightOffset, 0);
 					}
 					else
 					{
 						characterChild.SetParent(FloorRight);
-						StartCoroutine(LerpObject(characterChild, new Vector3(Random.Range(-4.3f, -0.16f), Random.Range(-0.5f, 1.0f) + refactor, 0)));
+						StartCoroutine(LerpObject(characterChild, new Vector3(Random.Range(-4.3f, -0.16f), Random.Range(-0.5f, 1.0f) + heightOffset, 0)));
 					}
 				}
 			}
@@ -440,7 +440,6 @@ namespace Zalmera
 		
 		private void ActivateMonitor()
 		{
-			float time = Time.deltaTime;
 			CurrentMonitor = 0;
 			Votes = 100;
 			Max = 0;
