@@ -115,7 +115,7 @@ namespace Zalmera
 		Clothing	 clothing;
 		LayerMask mask;
 
-		int ex;
+		int lastParticleOrder;
 
 		/// <summary>
 		/// Registers the character in GameManager. Dummies get no drag or click handlers and never
@@ -276,7 +276,6 @@ namespace Zalmera
 		/// </summary>
 		private void VisChanged(bool visible)
 		{
-			Container container = GetComponentInParent<Container>();
 			if(!gameObject.activeInHierarchy && !visible) {return;}
 			if(visible && lockItem.IsLocked) {return;}
 			if(visible) {
@@ -322,11 +321,11 @@ namespace Zalmera
 					pc.SetSortingOrderTo (1011, "S_UI");
 				}
 			}
-			// ex caches the last sorting order pushed to the particle renderers in both hands, so
-			// they are updated only when it changes. ex starts at 0, so an order of 0 is not
-			// pushed by this check.
-			if (ex != pc.MainSprite.sortingOrder) {
-				ex = pc.MainSprite.sortingOrder;
+			// lastParticleOrder caches the last sorting order pushed to the particle renderers in both
+			// hands, so they are updated only when it changes. It starts at 0, so an order of 0 is
+			// not pushed by this check.
+			if (lastParticleOrder != pc.MainSprite.sortingOrder) {
+				lastParticleOrder = pc.MainSprite.sortingOrder;
 				ParticleSystemRenderer[] renderes = LeftHand.container.GetComponentsInChildren<ParticleSystemRenderer> ();
 				foreach (ParticleSystemRenderer r in renderes) {
 					r.sortingOrder = pc.MainSprite.sortingOrder;
