@@ -133,12 +133,12 @@ namespace Zalmera
 		/// Reparents the gift under the bubble and puts every sprite on the top layer with order
 		/// 999, so it draws above the UI.
 		/// </summary>
-		private void pushup(GameObject ne, Transform parent)
+		private void pushup(GameObject gift, Transform parent)
 		{
-			ne.transform.parent = parent;
+			gift.transform.parent = parent;
 
-			SpriteRenderer[] runes = ne.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer child in runes)
+			SpriteRenderer[] renderers = gift.GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer child in renderers)
 			{
 				child.sortingOrder = 999;
 				child.sortingLayerName = "S_OVERUI";
@@ -147,10 +147,8 @@ namespace Zalmera
 
 		public void GetOneGift(Transform pos, int positionInArray = 0)
 		{
-			int indexInArray = positionInArray;
-
 			SoundManager.Instance.Play(SoundManager.SoundType.Effect, "selected_prize", 1f, false, false, true);
-			GameObject gift = (GameObject)Instantiate(otherGifts[indexInArray].obj, pos.position, Quaternion.identity);
+			GameObject gift = (GameObject)Instantiate(otherGifts[positionInArray].obj, pos.position, Quaternion.identity);
 
 			pushup(gift, pos);
 
@@ -164,23 +162,23 @@ namespace Zalmera
 
 			if (gift.GetComponent<GiftItem>() || gift.name.Contains("Mask"))
 			{
-				GameManager.Instance.UnlockedItemsID.Add(otherGifts[indexInArray].id);
+				GameManager.Instance.UnlockedItemsID.Add(otherGifts[positionInArray].id);
 				SaveManager.Instance.SaveGame();
 				foreach (GiftPlace x in GameManager.Instance.Places)
 				{
-					if (x.ob == otherGifts[indexInArray].obj)
+					if (x.ob == otherGifts[positionInArray].obj)
 					{
 						GameObject parts = Instantiate(Particles);
 						parts.transform.position = x.transform.position;
 
-						x.Bring(gift, otherGifts[indexInArray].obj);
-						x.Unlocked(otherGifts[indexInArray].obj);
+						x.Bring(gift, otherGifts[positionInArray].obj);
+						x.Unlocked(otherGifts[positionInArray].obj);
 					}
 				}
 			}
 
 			// Removing the entry keeps the same gift from being granted twice.
-			otherGifts.RemoveAt(indexInArray);
+			otherGifts.RemoveAt(positionInArray);
 		}
 
 		public void Click(int val)
