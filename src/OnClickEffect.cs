@@ -32,7 +32,7 @@ namespace Zalmera {
 				// layer and sortingOrder + 1. The copy is parented to this item and follows it.
 				effect.GetComponent<ParticleSystemRenderer>().sortingOrder = spriteRenderer.sortingOrder + 1;
 				effect.GetComponent<ParticleSystemRenderer>().sortingLayerName = spriteRenderer.sortingLayerName;
-				Object instance = Instantiate (effect, new Vector3 (InputManager.Instance.GetMousePosition.x, InputManager.Instance.GetMousePosition.y, 0.0f), Quaternion.Euler (0.0f, 0.0f, 0.0f), transform);
+				Instantiate (effect, new Vector3 (InputManager.Instance.GetMousePosition.x, InputManager.Instance.GetMousePosition.y, 0.0f), Quaternion.Euler (0.0f, 0.0f, 0.0f), transform);
 			}
 		}
 	}
