@@ -63,12 +63,12 @@ namespace Zalmera
         /// </summary>
         void HandleRemovedObject(PickController pc)
         {
-            int cont2d = 0;
+            int occupiedCount = 0;
             foreach (Container cont in barContainers)
             {
                 if (!cont.IsEmpty)
                 {
-                    cont2d++;
+                    occupiedCount++;
                     pc2dReceivedY = cont.GetComponentInChildren<PickController>().GetComponent<PolygonCollider2D>().offset.y;
                     if (pc2dReceivedY < pc2dOnRemoveMin)
                     {
@@ -76,7 +76,7 @@ namespace Zalmera
                     }
                 }
             }
-            if(cont2d == 1)
+            if(occupiedCount == 1)
             {
                 GetComponent<PolygonCollider2D>().offset = new Vector2(0f, pc2dWithoutWeights);
             }

@@ -215,15 +215,15 @@ namespace Zalmera
 		}
 
 		void CountContiners(){
-			int ContainersCountx = 0;
+			int containersCount = 0;
 			foreach (Container item in this.allContainers)
 			{
 				if(item.GetComponent<BoxCollider2D>().enabled)
 				{
-					ContainersCountx++;	
+					containersCount++;	
 				}
 			}
-			CCcount.GetComponent<Text>().text = ContainersCountx.ToString();
+			CCcount.GetComponent<Text>().text = containersCount.ToString();
 			// Once called, it reschedules itself every second.
 			Invoke("CountContiners", 1f);
 		}
