@@ -87,9 +87,7 @@ namespace Zalmera
 
             float endTime = Time.time + 0.5f;
             Vector3 fromPos = transform.localPosition;
-            Vector3 toPos = new Vector3(0f, -0.55f, 0f);
-            
-            toPos = (receive) ? new Vector3(0f, -0.55f, 0f) : Vector3.zero;
+            Vector3 toPos = (receive) ? new Vector3(0f, -0.55f, 0f) : Vector3.zero;
 
             while (Time.time <= endTime)
             {
